@@ -1,0 +1,36 @@
+using QUADATO.Harness.MathLib.Utils;
+
+namespace QUADATO.Harness.MathLib.Algorithms
+{
+    //Source: https://en.wikipedia.org/wiki/Euclidean_algorithm
+    public sealed class GreatesCommonDivisor
+    {
+        public static int GreatestCommonDivisor(int a, int b)
+        {
+            if (a > 0 && b == 0)
+                return a;
+
+            while (a > 0)
+            {
+                if (a < b)
+                {
+                    var temp = a;
+
+                    // swap
+                    a = b;
+                    b = temp;
+                }
+
+                a -= b;
+            }
+
+            return b;
+        }
+
+        public static float GreatestCommonDivisor(float a, float b)
+        {
+            var temp = (int) System.Math.Truncate(100000.0);
+            return 0.00001f * GreatestCommonDivisor((int) (MathUtils.Normalize(a) * temp), (int) (MathUtils.Normalize(b) * temp));
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using QUADATO.Harness.Common.Interfaces;
+
+
+namespace QUADATO.Harness.MathLib.Graph
+{
+    public class GraphOrientedEdge<T, NT> : GraphEdge<T, NT> where T : class, IIDentifiable where NT : GraphNode<T>
+    {
+        protected GraphOrientedEdge() { }
+        public GraphOrientedEdge(NT from, NT to) : base(from, to, null) { }
+        public GraphOrientedEdge(NT from, NT to, double? cost) : base(from, to, cost) { }
+
+        /// <summary>
+        /// Get oposite node respectring orientation
+        /// </summary>
+        /// <param name="n"></param>
+        /// <returns></returns>
+        public override NT GetOpositeDirected(NT n)
+        {
+            return n.ID != From.ID ? null : To;
+        }
+
+        /// <summary>
+        /// Equals
+        /// </summary>
+        /// <param name="other"></param>
+        /// <returns></returns>
+        public override bool Equals(GraphEdge<T, NT> other)
+        {
+            return other != null && other.From != null && other.To != null
+                                 && other.From.Equals(From) && other.To.Equals(To);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace QUADATO.Harness.MathLib
+{
+    public interface INURBSConvertible
+    {
+        IEnumerable<NurbsCurveParameters> ToNURBSParams();
+    }
+}

@@ -1,0 +1,162 @@
+using QUADATO.Harness.Common.Persistence;
+using QUADATO.Harness.MathLib.Attributes;
+using QUADATO.Harness.MathLib.Extensions;
+using QUADATO.Harness.MathLib.Interpolation;
+using QUADATO.Harness.MathLib.Utils;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace QUADATO.Harness.MathLib.Lists
+{
+	[BinSer(1003)]
+	[Serializable]
+	[SerializedClass("p3list")]
+	public class Point3List : List<Point3>
+	{
+		public Point3List()
+		{
+		}
+
+		public Point3List(params Point3[] pts)
+			: this((IEnumerable<Point3>) pts)
+		{
+		}
+
+		public Point3List(IEnumerable<Point3> pts)
+			: base(pts)
+		{
+		}
+
+		public Point3List(int capacity)
+			: base(capacity)
+		{
+		}
+
+		public float[] ToRealArray()
+		{
+			float[] numArray = new float[3 * this.Count];
+			for (int index = 0; index < this.Count; ++index)
+			{
+				numArray[index * 3] = this[index].x;
+				numArray[index * 3 + 1] = this[index].y;
+				numArray[index * 3 + 2] = this[index].z;
+			}
+			return numArray;
+		}
+
+		public Point2List ToPoint2List()
+		{
+			Point2List point2List = new Point2List(this.Count);
+			foreach (Point3 pt3 in (List<Point3>) this)
+				point2List.Add(new Point2(pt3));
+			return point2List;
+		}
+
+		public List<PolycylinderPoint> ToPolycylinderPoints()
+		{
+			List<PolycylinderPoint> polycylinderPointList = new List<PolycylinderPoint>(this.Count);
+			foreach (Point3 pt in (List<Point3>) this)
+				polycylinderPointList.Add(new PolycylinderPoint(pt));
+			return polycylinderPointList;
+		}
+
+		public Point3List Clone()
+		{
+			Point3List point3List = new Point3List(this.Count);
+			foreach (Point3 point3 in (List<Point3>) this)
+				point3List.Add(point3);
+			return point3List;
+		}
+
+		public Point3List ToTransformed(Matrix4 transform)
+		{
+			Point3List point3List = new Point3List(this.Count);
+			foreach (Point3 point3 in (List<Point3>) this)
+				point3List.Add(transform * point3);
+			return point3List;
+		}
+
+		public override int GetHashCode()
+		{
+			int num = 0;
+			foreach (Point3 point3 in (List<Point3>) this)
+				num ^= point3.GetHashCode();
+			return num;
+		}
+
+		public bool AreAllPointsSame()
+		{
+			if (this.Count > 0)
+			{
+				Point3 a = this[0];
+				for (int index = 1; index < this.Count; ++index)
+				{
+					if (!Math3D.PointEqual(a, this[index]))
+						return false;
+				}
+			}
+			return true;
+		}
+
+		public double ComputeLength() => Point3List.ComputeLength(((IEnumerable) this).Cast<IPoint3>());
+
+		public Point3 Average()
+		{
+			Point3 average = Point3.Zero;
+			if (this.Count == 0)
+				return average;
+			for (int index = 0; index < this.Count; ++index)
+			{
+				average.X += this[index].X;
+				average.Y += this[index].Y;
+				average.Z += this[index].Z;
+			}
+			average.X = (float) ((double) average.X / (double) this.Count);
+			average.Y = (float) ((double) average.Y / (double) this.Count);
+			average.Z = (float) ((double) average.Z / (double) this.Count);
+			return average;
+		}
+
+		public override bool Equals(object obj)
+		{
+			return obj is Point3List plist && plist.Count == this.Count && Enumerable.Range(0, this.Count).All<int>(i => Math3D.PointEqual(this[i], plist[i]));
+		}
+
+		public static IEnumerable<IPoint3> GetPointsByDistance(IEnumerable<IPoint3> pts, float dist)
+		{
+			if (dist.FloatLessOrEqual(0.0f))
+				yield break;
+			if (!Enumerable.Any<IPoint3>(pts))
+				yield break;
+			IPoint3 prev = Enumerable.First<IPoint3>(pts);
+			foreach (IPoint3 p in pts)
+			{
+				if (dist.FloatLessOrEqual(0.0f))
+					break;
+				float diff = Math3D.Distance(prev, p);
+				if (dist.FloatGreatOrEqual(diff))
+					yield return p;
+				else
+					yield return prev.ComputeRelative(p, dist);
+				dist -= diff;
+				prev = p;
+			}
+		}
+
+		public static double ComputeLength(IEnumerable<IPoint3> pts)
+		{
+			double num = 0.0;
+			if (!Enumerable.Any<IPoint3>(pts))
+				return 0.0;
+			Point3 coordinates1 = Enumerable.First<IPoint3>(pts).Coordinates;
+			foreach (Point3 coordinates2 in Enumerable.Select<IPoint3, Point3>(Enumerable.Skip<IPoint3>(pts, 1), (Func<IPoint3, Point3>) (p => p.Coordinates)))
+			{
+				num += (double) Math3D.Distance(coordinates1, coordinates2);
+				coordinates1 = coordinates2;
+			}
+			return num;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace QUADATO.Harness.MathLib
+{
+    public enum NurbsEllipticArcType
+    {
+        Undefined = -1,
+        Simple,
+        Composed
+    }
+}
