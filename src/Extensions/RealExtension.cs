@@ -211,7 +211,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <param name="lowerBound">lower bound of the range</param>
 		/// <param name="upperBound">upper bound of the range</param>
 		/// <returns>TRUE if lowerBound <= num <= upperBound</returns>
-		public static bool FloatInRange(float num, float lowerBound, float upperBound)
+		public static bool FloatInRange(this float num, float lowerBound, float upperBound)
 		{
 			return (FloatLessOrEqual(num, upperBound) && FloatGreatOrEqual(num, lowerBound));
 		}

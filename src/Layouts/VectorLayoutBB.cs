@@ -23,7 +23,7 @@ namespace QUADATO.Harness.MathLib.Layouts
 			List<Point3> pointList = new List<Point3>(8);
 			for (int index = 0; index < 8; ++index)
 				pointList.Add(bbox[index]);
-			return pointList.Transform<Point3>(fromRotation).GetBoundingBox();
+			return pointList.Transform(fromRotation).GetBoundingBox();
 		}
 	}
 }

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using QUADATO.Harness.Common.Persistence;
 using QUADATO.Harness.Common.Persistence.Serialization;
 using QUADATO.Harness.MathLib.Attributes;
-using QUADATO.Harness.MathLib.Geometry.Graph;
 using Drawing = System.Drawing;
 using FColor = QUADATO.Harness.MathLib.Styling.FlexColor;
 

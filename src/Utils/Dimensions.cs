@@ -1,5 +1,4 @@
 using QUADATO.Harness.MathLib.Styling;
-using QUADATO.Harness.MathLib.Utils.CoordinateSystems;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Point = System.Windows.Point;

@@ -1,7 +1,6 @@
 #nullable disable warnings
 
 using QUADATO.Harness.Common.Interfaces;
-using QUADATO.Harness.MathLib.Core;
 using System.Collections.Concurrent;
 
 namespace QUADATO.Harness.MathLib.Utils

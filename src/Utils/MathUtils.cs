@@ -4,7 +4,6 @@ using System.Numerics;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
 
-using QUADATO.Harness.MathLib.Utils.CoordinateSystems;
 using Point = System.Windows.Point;
 using Vector = System.Windows.Vector;
 using QUADATO.Harness.Common.Persistence.Serialization;
@@ -18,6 +17,13 @@ namespace QUADATO.Harness.MathLib.Utils
     /// </summary>
     public static class MathUtils
     {
+        public const float Pi = Constants.PI;
+        public const float PI = Constants.PI;
+        public const float TwoPi = Constants.TWO_PI;
+        public const float PiHalf = Constants.HALF_PI;
+        public const float DegToRad = Constants.RADIANS_PER_DEGREE;
+        public const float RadToDeg = Constants.DEGREES_PER_RADIAN;
+
         #region trigonometric methods
 
         public static float Sin(float angle)
@@ -284,7 +290,7 @@ namespace QUADATO.Harness.MathLib.Utils
             return (max - min) * UnitRandom() + min;
         }
 
-        public static T Clamp<T>(T number, T min, T max) where T : IComparable
+        public static T Clamp<T>(this T number, T min, T max) where T : IComparable
         {
             return number.CompareTo(max) > 0 ? max : (number.CompareTo(min) < 0 ? min : number);
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using QUADATO.Harness.MathLib.Utils.CoordinateSystems;
 
 namespace QUADATO.Harness.MathLib.Utils
 {

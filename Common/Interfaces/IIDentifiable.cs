@@ -1,0 +1,7 @@
+namespace QUADATO.Harness.Common.Interfaces
+{
+    public interface IIDentifiable
+    {
+        string ID { get; }
+    }
+}

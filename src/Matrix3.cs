@@ -1,0 +1,132 @@
+/*
+ * A 3x3 matrix with single-precision entries m[row][col], acting on column vectors (M * v). The
+ * constructor from three vectors takes them as columns; the one from nine numbers takes them in
+ * row order.
+ */
+using System;
+using QUADATO.Harness.MathLib.Attributes;
+
+namespace QUADATO.Harness.MathLib
+{
+    [Serializable]
+    [BinSer(1007)]
+    public struct Matrix3
+    {
+        public static readonly Matrix3 Zero = new Matrix3(0, 0, 0, 0, 0, 0, 0, 0, 0);
+        public static readonly Matrix3 Invalid = new Matrix3(
+            float.NaN, float.NaN, float.NaN, float.NaN, float.NaN, float.NaN, float.NaN, float.NaN, float.NaN);
+
+        public float m00, m01, m02;
+        public float m10, m11, m12;
+        public float m20, m21, m22;
+
+        /// <summary>
+        /// The entries in row order.
+        /// </summary>
+        public Matrix3(float m00, float m01, float m02,
+                       float m10, float m11, float m12,
+                       float m20, float m21, float m22)
+        {
+            this.m00 = m00; this.m01 = m01; this.m02 = m02;
+            this.m10 = m10; this.m11 = m11; this.m12 = m12;
+            this.m20 = m20; this.m21 = m21; this.m22 = m22;
+        }
+
+        /// <summary>
+        /// The three vectors are the columns.
+        /// </summary>
+        public Matrix3(Vector3 column0, Vector3 column1, Vector3 column2)
+            : this(column0.x, column1.x, column2.x, column0.y, column1.y, column2.y, column0.z, column1.z, column2.z)
+        {
+        }
+
+        /// <summary>
+        /// Column-major: index = col * 3 + row.
+        /// </summary>
+        public float this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return m00;
+                    case 1: return m10;
+                    case 2: return m20;
+                    case 3: return m01;
+                    case 4: return m11;
+                    case 5: return m21;
+                    case 6: return m02;
+                    case 7: return m12;
+                    case 8: return m22;
+                    default: throw new ArgumentOutOfRangeException("index");
+                }
+            }
+            set
+            {
+                switch (index)
+                {
+                    case 0: m00 = value; break;
+                    case 1: m10 = value; break;
+                    case 2: m20 = value; break;
+                    case 3: m01 = value; break;
+                    case 4: m11 = value; break;
+                    case 5: m21 = value; break;
+                    case 6: m02 = value; break;
+                    case 7: m12 = value; break;
+                    case 8: m22 = value; break;
+                    default: throw new ArgumentOutOfRangeException("index");
+                }
+            }
+        }
+
+        public double Determinant
+        {
+            get
+            {
+                return (double)m00 * ((double)m11 * m22 - (double)m12 * m21)
+                     - (double)m01 * ((double)m10 * m22 - (double)m12 * m20)
+                     + (double)m02 * ((double)m10 * m21 - (double)m11 * m20);
+            }
+        }
+
+        /// <summary>
+        /// The inverse matrix, or Invalid when this one is singular.
+        /// </summary>
+        public Matrix3 Inverse()
+        {
+            double det = Determinant;
+            if (Math.Abs(det) < 1e-12)
+                return Invalid;
+            return new Matrix3(
+                (float)((m11 * m22 - m12 * m21) / det), (float)((m02 * m21 - m01 * m22) / det), (float)((m01 * m12 - m02 * m11) / det),
+                (float)((m12 * m20 - m10 * m22) / det), (float)((m00 * m22 - m02 * m20) / det), (float)((m02 * m10 - m00 * m12) / det),
+                (float)((m10 * m21 - m11 * m20) / det), (float)((m01 * m20 - m00 * m21) / det), (float)((m00 * m11 - m01 * m10) / det));
+        }
+
+        public static Matrix3 operator -(Matrix3 m)
+        {
+            return new Matrix3(-m.m00, -m.m01, -m.m02, -m.m10, -m.m11, -m.m12, -m.m20, -m.m21, -m.m22);
+        }
+
+        public static Vector3 operator *(Matrix3 m, Vector3 v)
+        {
+            return new Vector3(
+                m.m00 * v.x + m.m01 * v.y + m.m02 * v.z,
+                m.m10 * v.x + m.m11 * v.y + m.m12 * v.z,
+                m.m20 * v.x + m.m21 * v.y + m.m22 * v.z);
+        }
+
+        public static Point3 operator *(Matrix3 m, Point3 p)
+        {
+            return (m * p.ToVector3()).ToPoint3();
+        }
+
+        /// <summary>
+        /// The upper-left block of a matrix with no translation and m33 = 1.
+        /// </summary>
+        public static explicit operator Matrix4(Matrix3 m)
+        {
+            return new Matrix4(m.m00, m.m01, m.m02, 0, m.m10, m.m11, m.m12, 0, m.m20, m.m21, m.m22, 0, 0, 0, 0, 1);
+        }
+    }
+}
