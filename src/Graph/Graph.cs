@@ -415,8 +415,8 @@ namespace QUADATO.Harness.MathLib.Graph
                     var e = (edge as GraphEdge<T, NT>);
 
                     var neighbour = e.GetOposite(currNode);
-                    if (!visitedNodes.Contains(neighbour)) {
-                        double newLen = (ret[currNode].Second + e.Cost) ?? 0;
+                    double newLen = ret[currNode].Second + (e.Cost ?? 0);
+                    if (!visitedNodes.Contains(neighbour) || ret[neighbour].Second > newLen) {
 
                         if (ret.ContainsKey(neighbour)) {
                             if (ret[neighbour].Second > newLen) {
@@ -518,15 +518,15 @@ namespace QUADATO.Harness.MathLib.Graph
                         return path;
                     }
 
+                    this[start][end] = path;
                     var toExplore = GetReachableNodes(start).ToList();
                     foreach (var other in toExplore) {
                         var p = GetPath(other.Second, end, depth + 1);
-                        if (_eval(p.First, path.First)) {
+                        if (_eval(p.First + other.First, path.First)) {
                             path.First = p.First + other.First;
-                            path.Second = new NT[] { start }.Concat(p.Second).ToArray();
+                            path.Second = new NT[] { other.Second }.Concat(p.Second).ToArray();
                         }
                     }
-                    this[start][end] = path;
                 }
                 return path;
             }

@@ -71,7 +71,7 @@ namespace QUADATO.Harness.MathLib.Graph
                 var cyclearr = cycle.ToArray();
                 var edges = new ET[cyclearr.Length-1];
                 for (int i = 0; i < cyclearr.Length - 1; i++)
-                    edges[i] = GetCommonEdges(cyclearr[i], cyclearr[i+1]).FirstOrDefault();
+                    edges[i] = GetEdgesFrom(cyclearr[i]).FirstOrDefault(e => e.To.Equals(cyclearr[i+1]));
                 yield return edges;
             }
         }

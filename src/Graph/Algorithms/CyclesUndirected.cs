@@ -13,7 +13,7 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
 		private readonly DepthFirstSearch<ET, NT, T> _alg;
 		private readonly NT _startNode;
 
-		private Stack<ET> _edgeStack;
+		private Dictionary<NT, ET> _arrivedBy;
 		private List<IEnumerable<ET>> _cycles;
 
 		public CyclesUndirected(Graph<T, NT, ET> graph) {
@@ -31,7 +31,7 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
 
 			_alg.BeforeEdgeProcessed += _alg_BeforeEdgeProcessed;
 
-			_edgeStack = new Stack<ET>();
+			_arrivedBy = new Dictionary<NT, ET>();
 			_cycles = new List<IEnumerable<ET>>();
 			if (_startNode == null) return _cycles;
 			_alg.Traverse(_startNode);
@@ -45,12 +45,13 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
             ET edge = e.Object.Item2;
 			NT oposite = edge.GetOposite(n);
 
+			if (ReferenceEquals(edge, _arrivedBy.TryGet(n))) return;
 			if (_alg.ExploredNodes.Contains(oposite)) {
-				ET[] cycl = BacktrackToNode(_edgeStack, oposite).Reverse().Append(edge).ToArray();
+				ET[] cycl = BacktrackToNode(ArrivalPath(n), oposite).Reverse().Append(edge).ToArray();
 				_cycles.Add(cycl);
 				e.Cancel = true;
 			} else {
-				_edgeStack.Push(edge);
+				_arrivedBy[oposite] = edge;
 			}
 		}
 
@@ -61,6 +62,11 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
 		}
 
 		private void _alg_AfterNodeVisited(object sender, Common.Events.EventArgs<NT> e) {
+		}
+
+		private IEnumerable<ET> ArrivalPath(NT node) {
+			for (ET e; (e = _arrivedBy.TryGet(node)) != null; node = e.GetOposite(node))
+				yield return e;
 		}
 
 		private IEnumerable<ET> BacktrackToNode(IEnumerable<ET> edges, NT node) {

@@ -29,10 +29,13 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
             _circuits = new List<Stack<NT>>();
             Init(_graph);
 
+            var startedFrom = new List<NT>();
             foreach (var node in _graph.GetNodes())
             {
                 Init(_graph);
+                startedFrom.ForEach(n => _blocked[n] = true);
                 Circuit(node, node, new Stack<NT>());
+                startedFrom.Add(node);
             }
 
             return _circuits;

@@ -49,7 +49,7 @@ namespace QUADATO.Harness.MathLib.Graph.Algorithms
             NT node;
             while ((node = _openQueue.Take()) != null)
             {
-                if (OnBeforeNodeVisited(node))
+                if (_exploredNodes.Contains(node) || OnBeforeNodeVisited(node))
                     continue;
 
                 _exploredNodes.Add(node);

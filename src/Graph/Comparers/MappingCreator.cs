@@ -55,7 +55,8 @@ namespace QUADATO.Harness.MathLib.Graph.Comparers
 			_mapping = new GraphMapping<T, NT, ET>();
 			BigInteger combinations = 1;
 			_nodesByEdgeCountA.Select(kvp => MathUtils.Fac((uint) kvp.Value.Count)).ForEach(i => combinations = BigInteger.Multiply(combinations, i));
-			return CreateMapIncrement(ref _mapping, _graphA.GetNodes().FirstOrDefault()) ? _mapping : null;
+			NT first = _graphA.GetNodes().FirstOrDefault();
+			return first == null || CreateMapIncrement(ref _mapping, first) ? _mapping : null;
 		}
 
 		private bool CreateMapIncrement(ref GraphMapping<T, NT, ET> mapping, NT nodeA) {
@@ -79,7 +80,6 @@ namespace QUADATO.Harness.MathLib.Graph.Comparers
 				mapping = clone;
 				return true;
 			}
-			mapping = null;
 			return false;
 		}
 
