@@ -14,7 +14,7 @@ namespace QUADATO.Harness.MathLib
 
         private readonly bool __fromMatrix;
         private static readonly Matrix4Transform _invalid = new Matrix4Transform(Matrix4.Invalid, Vector3.Invalid, Vector3.Invalid, Vector3.Invalid);
-        private static readonly Matrix4Transform _identity = new Matrix4Transform(Matrix4.Identity, Vector3.Zero, Vector3.Zero, Vector3.Zero);
+        private static readonly Matrix4Transform _identity = new Matrix4Transform(Matrix4.Identity, Vector3.Zero, Vector3.Zero, new Vector3(1, 1, 1));
 
         public Matrix4Transform(Matrix4 matrix)
         {

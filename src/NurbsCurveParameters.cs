@@ -172,6 +172,8 @@ namespace QUADATO.Harness.MathLib
             // a/(a+b)..1. With a = b = 1, this curve's knot 1 becomes 0.5 and other's knot 1 stays
             // 1.
             Knots.ForEach(knot => { newKnots.Add((thisContributionToKnotIntervalCount * knot) / (totalKnotIntervalCount)); });
+            // The joint keeps PolynomialDegree knots, one fewer than this curve's clamped end.
+            newKnots.RemoveAt(newKnots.Count - 1);
             for (int i = other.NumberOfBoundaryKnotsForFixedPointBoundaryCondition; i < other.NumberOfKnots; i++)
             {
                 newKnots.Add((otherContributionToKnotIntervalCount * other.Knots[i] + thisContributionToKnotIntervalCount) / totalKnotIntervalCount);
@@ -180,6 +182,7 @@ namespace QUADATO.Harness.MathLib
             // joined vector.
             Knots.Clear();
             Knots.AddRange(newKnots);
+            ControlPointCount = ControlPoints.Count;
 
             return true;
         }

@@ -121,7 +121,7 @@ namespace QUADATO.Harness.MathLib
 
         public static OrientedPoint InterpolateOP(OrientedPoint opIn, OrientedPoint opOut, float a, ref float sgn)
         {
-            var resOr = InterpolateOrientation(opIn, opOut, a, ref sgn);
+            var resOr = InterpolateOrientation(opIn, opOut, a / Math3D.Distance(opIn, opOut), ref sgn);
             return new OrientedPoint(Math3D.GetRelativePoint(opIn.Coordinates, opOut.Coordinates, a), resOr);
         }
 

@@ -114,7 +114,7 @@ namespace QUADATO.Harness.MathLib.DataHolders
 		/// <returns></returns>
 		public virtual Point3[] ToLine()
 		{
-			return Utils.Math2D.GenerateArcPoints(Center, Radius, _start, _end, 2);
+			return Utils.Math2D.GenerateArcPoints(Center, Radius, _start*(float)(Math.PI * 2), _end*(float)(Math.PI * 2), 2);
 		}
 
 		/// <summary>

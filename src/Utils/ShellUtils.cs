@@ -96,6 +96,7 @@ namespace QUADATO.Harness.MathLib.Utils
             private List<Int32> _faces;
             private List<TCoord> _tcoords;
             private readonly bool _useExisting;
+            private readonly Point3ShellMap _map = new Point3ShellMap();
             public ShellMerger(bool useExistingPoints)
             {
                 _vertices = new Point3List();
@@ -129,9 +130,6 @@ namespace QUADATO.Harness.MathLib.Utils
                 //check if we are really using existing points
                 if (_useExisting)
                 {
-                    //we definitely need a converter
-                    Point3ShellMap map = new Point3ShellMap();
-
                     _faces.Capacity += faces.Length;
 
                     for (var j = 0; j < faces.Length; j += faces[j] + 1)
@@ -141,10 +139,10 @@ namespace QUADATO.Harness.MathLib.Utils
                         {
                             Point3 point = points[faces[j + l]];
                             int resulted_index;
-                            if (!map.TryGetIndex(point, out resulted_index))
+                            if (!_map.TryGetIndex(point, out resulted_index))
                             {
                                 resulted_index = _vertices.Count;
-                                map.Add(point, resulted_index);
+                                _map.Add(point, resulted_index);
                                 _vertices.Add(point); // store existing points
 
                                 if (texCoords != null) _tcoords.Add(texCoords[faces[j + l]]);

@@ -33,6 +33,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
         public override IEnumerable<FlatPoint> GetTrajectory(InterpolatorBase interpolator)
         {
             IEnumerable<FlatPoint> result = new FlatPoint[] { };
+            interpolator = interpolator ?? InterpolatorBase.SimpleInterpolator;
 
             var operatingSpace = _points
                 .Select(fp => fp.IsSplitPoint ? fp.SplitInfo.GetBranchPoint(BranchInfo.ID) : fp)

@@ -29,6 +29,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
             _type = type;
             _tau = new RealList(new float[2]);
             FPInfo = CreateFlatPointInfo(type);
+            SyncPointInfo();
         }
 
         private bool OutOrientationFixed => Type == FoldType.Plain || Type == FoldType.Split || Type == FoldType.TerminalPoint;
@@ -175,6 +176,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
 
         protected override void OnChanged()
         {
+            base.OnChanged();
             Dirty = true;
             SyncPointInfo();
         }
