@@ -48,8 +48,7 @@ namespace QUADATO.Harness.MathLib
 		public static readonly Quaternion UnitZ = new Quaternion(0, 0, 1, 0);
 		public static readonly Quaternion UnitW = new Quaternion(0, 0, 0, 1);
 		/// <summary>
-		/// The error value that Inverse and ToAngleAxis fall back to, and the starting value in Log
-		/// and Exp; because NaN never compares equal, Invalid == Invalid is false.
+		/// The error value that Inverse and ToAngleAxis fall back to, and the starting value in Exp; because NaN never compares equal, Invalid == Invalid is false.
 		/// </summary>
 		public static readonly Quaternion Invalid = new Quaternion(float.NaN, float.NaN, float.NaN, float.NaN);
 
@@ -481,12 +480,11 @@ namespace QUADATO.Harness.MathLib
 		/// <returns></returns>
 		public Quaternion Log()
 		{
-			// Starting from Invalid means that any component this method does not assign stays
-			// NaN, including w, which is never set.
-			Quaternion quat = Invalid;
+			// The logarithm of a unit quaternion has no scalar part. At |w| ≥ 1 the angle is 0 and
+			// the vector part is kept as it is, the limit that the small-angle branch below uses.
+			Quaternion quat = new Quaternion(x, y, z, 0);
 
-			// ACos is defined only for |w| ≤ 1; at |w| ≥ 1 the x, y and z components also stay
-			// NaN.
+			// ACos is defined only for |w| ≤ 1.
 			if (MathUtils.Abs(w) < 1.0)
 			{
 				float angle = MathUtils.ACos(w);
@@ -1286,7 +1284,7 @@ namespace QUADATO.Harness.MathLib
 				return "Invalid";
 
 			// Writes the same layout that Parse reads.
-			return $"Ray(Origin={_origin}, Direction={_direction})";
+			return $"Ray(Origin={_origin.ToVector3()}, Direction={_direction})";
 		}
 
 		static public bool operator ==(Ray a, Ray b)
@@ -1550,7 +1548,7 @@ namespace QUADATO.Harness.MathLib
 			double t = DotProduct(otherVector) / (this.Length * otherVector.Length);
 			// Accepts the same direction or the opposite one. For example, (1,0) and (-2,0) give t
 			// = -2/2 = -1.
-			return System.Math.Abs(t - 1) < 1e-12 || System.Math.Abs(t + 1) < 1e-12;
+			return System.Math.Abs(t - 1) < 1e-6 || System.Math.Abs(t + 1) < 1e-6;
 		}
 
 		#endregion

@@ -240,7 +240,7 @@ namespace QUADATO.Harness.MathLib.Algebra
             {
                 for (var j = 0; j < ColumnCount; j++)
                 {
-                    mat[i, j] = GetSign(i, j) * GetSubmatrix<Matrix>(i, j).Determinant;
+                    mat[j, i] = GetSign(i, j) * GetSubmatrix<Matrix>(i, j).Determinant;
                 }
             }
 

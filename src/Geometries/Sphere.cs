@@ -69,6 +69,13 @@ namespace QUADATO.Harness.MathLib.Geometries
 				return;
 			}
 
+			if (delta.Length + radius <= sphere.radius)
+			{
+				center = sphere.center;
+				radius = sphere.radius;
+				return;
+			}
+
 			if (delta.Length + sphere.radius > radius)
 			{
 				// make sure we still contain the first sphere

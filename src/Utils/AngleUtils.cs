@@ -57,9 +57,7 @@ namespace QUADATO.Harness.MathLib.Utils
         /// </summary>
         public static float ToAngleIn2PI(float angle)
         {
-            return angle < 0
-                ? (float)(MathUtils.TwoPi + (angle - Math.Ceiling(angle / MathUtils.TwoPi) * MathUtils.TwoPi))
-                : (float)(angle - Math.Floor(angle / MathUtils.TwoPi) * MathUtils.TwoPi);
+            return (float)(angle - Math.Floor(angle / MathUtils.TwoPi) * MathUtils.TwoPi);
         }
 
         /// <summary>

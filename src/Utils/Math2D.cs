@@ -102,19 +102,64 @@ namespace QUADATO.Harness.MathLib.Utils
                 .ToArray();
         }
 
+        private static double[] IntersectLinesInternal(Point2 origin1, Vector2 direction1, Point2 origin2, Vector2 direction2)
+        {
+            // origin1 + t1 * direction1 = origin2 + t2 * direction2, solved for t1 and t2
+            double denominator = (double)direction1.X * direction2.Y - (double)direction1.Y * direction2.X;
+            if (DoubleExtension.IsCloseToZero(denominator, 1e-12))
+            {
+                return new double[0];
+            }
+            Vector2 originToOrigin = new Vector2(origin1, origin2);
+            double t1 = ((double)originToOrigin.X * direction2.Y - (double)originToOrigin.Y * direction2.X) / denominator;
+            double t2 = ((double)originToOrigin.X * direction1.Y - (double)originToOrigin.Y * direction1.X) / denominator;
+            return new[] { t1, t2 };
+        }
+
         public static Point2 Intersect(Ray2 ray1, Ray2 ray2)
         {
-            return Point2.Invalid;
+            double[] t = IntersectLinesInternal(ray1.Origin, ray1.Direction, ray2.Origin, ray2.Direction);
+            if (t.Length == 0 || t[0] < 0d || t[1] < 0d)
+            {
+                return Point2.Invalid;
+            }
+            return ray1.GetPoint((float)t[0]);
         }
 
         public static Point2 Intersect(Ray2 ray, Line2 line)
         {
-            return Point2.Invalid;
+            double[] t = IntersectLinesInternal(ray.Origin, ray.Direction, line.Origin, line.Direction);
+            if (t.Length == 0 || t[0] < 0d)
+            {
+                return Point2.Invalid;
+            }
+            return ray.GetPoint((float)t[0]);
         }
 
         public static Point2[] Intersect(Circle2 circle1, Circle2 circle2)
         {
-            return new Point2[] { Point2.Invalid };
+            Vector2 centerToCenter = new Vector2(circle1.Center, circle2.Center);
+            double distance = centerToCenter.Length;
+            if (DoubleExtension.IsCloseToZero(distance, 1e-12))
+            {
+                return new Point2[0];
+            }
+            double r1 = circle1.Radius;
+            double r2 = circle2.Radius;
+            // distance from the first center to the chord through the crossing points
+            double toChord = (distance * distance + r1 * r1 - r2 * r2) / (2d * distance);
+            double halfChordSquared = r1 * r1 - toChord * toChord;
+            if (halfChordSquared < 0d && !DoubleExtension.IsCloseToZero(halfChordSquared, 1e-6))
+            {
+                return new Point2[0];
+            }
+            Point2 chordCenter = circle1.Center + centerToCenter * (float)(toChord / distance);
+            if (halfChordSquared <= 0d)
+            {
+                return new[] { chordCenter };
+            }
+            Vector2 halfChord = centerToCenter.Perpendicular() * (float)(Math.Sqrt(halfChordSquared) / distance);
+            return new[] { chordCenter + halfChord, chordCenter - halfChord };
         }
 
         public static bool Intersect(Box box, Point3 pt1, Point3 pt2)
@@ -143,8 +188,7 @@ namespace QUADATO.Harness.MathLib.Utils
             if (new Vector3(pt1, pt2).x.IsCloseToZero())
             {
                 return pt1.x >= box.min.x && pt1.x <= box.max.x
-                    && (pt1.y >= box.min.y && pt1.y <= box.max.y && (pt2.y < box.min.y || pt2.y > box.max.y)
-                        || pt2.y >= box.min.y && pt2.y <= box.max.y && (pt1.y < box.min.y || pt1.y > box.max.y));
+                    && Math.Min(pt1.y, pt2.y) <= box.max.y && Math.Max(pt1.y, pt2.y) >= box.min.y;
             }
             if (IsOutOfBox(box, pt1, pt2))
             {
@@ -712,7 +756,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             float major = Math.Max(xAxis, yAxis);
             float minor = Math.Min(xAxis, yAxis);
-            Point3[] points = GeneratePointsOnCircle(center, major, start, numpoints);
+            Point3[] points = GeneratePointsOnCircle(Point3.Zero, major, start, numpoints);
             float ratio = minor / major;
             if (xAxis < yAxis)
             {
@@ -722,6 +766,7 @@ namespace QUADATO.Harness.MathLib.Utils
             {
                 Math3D.ScalePoints(points, 1f, ratio, 1f);
             }
+            Math3D.TranslatePoints(points, (Vector3)center);
             return points;
         }
 
@@ -794,7 +839,7 @@ namespace QUADATO.Harness.MathLib.Utils
         public static Point3[] GenerateEllipticalArcPointsVertical(Point3 center, float minorRadius, float majorRadius, float start, float end, int numpoints)
         {
             float ratio = minorRadius / majorRadius;
-            Point3[] points = GenerateArcPoints(minorRadius, start, end, numpoints);
+            Point3[] points = GenerateArcPoints(majorRadius, start, end, numpoints);
             Math3D.ScalePoints(points, ratio, 1f, 0f);
             Math3D.TranslatePoints(points, (Vector3)center);
             return points;
@@ -814,7 +859,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             float minorRadius = minorVec.Length;
             float majorRadius = majorVec.Length;
-            Matrix4 scale = Matrix4.FromScale(new Vector3(1f, majorRadius / minorRadius, 0f), false);
+            Matrix4 scale = Matrix4.FromScale(new Vector3(majorRadius / minorRadius, 1f, 0f), false);
             Matrix4 rotation = Matrix4.FromRotation(Vector3.UnitX, Vector3.UnitY, majorVec.ToNormalized(), minorVec.ToNormalized());
             Matrix4 translation = Matrix4.FromTranslation((Vector3)center);
             Point3[] points = GenerateArcPoints(minorRadius, start, end, numpoints);
@@ -875,7 +920,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             Random random = new Random();
             Point3 rayPoint = point + new Vector3((float)random.NextDouble(), (float)random.NextDouble(), 0f);
-            List<Point3> points = polygon.ToList();
+            List<Point3> points = polygon.Select(p => p.WithZ(0f)).ToList();
             if (points.Count == 0)
             {
                 return false;
@@ -1185,7 +1230,7 @@ namespace QUADATO.Harness.MathLib.Utils
                 {
                     for (int vCnt = 0; vCnt < ringCount; vCnt++)
                     {
-                        this._vertices[vertInd++] = PolygonVertex(this._itemSize, ringCount, vCnt, out edgeSize, out radius);
+                        this._vertices[vertInd++] = PolygonVertex(this._itemSize, ringCount, vCnt, out edgeSize, out radius) + this._center;
                     }
                 }
                 return (radius + 0.5f * _itemSize);

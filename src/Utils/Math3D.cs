@@ -61,7 +61,7 @@ namespace QUADATO.Harness.MathLib.Utils
             v1.Normalize();
             v2.Normalize();
             axis.Normalize();
-            return System.Math.Sign(axis.DotProduct(v1.CrossProduct(v2))) * MathUtils.ACos(v1.DotProduct(v2));
+            return (axis.DotProduct(v1.CrossProduct(v2)) < 0 ? -1 : 1) * MathUtils.ACos(v1.DotProduct(v2));
         }
 
         public static float GetAngleFrom3Points(Point3 center, Point3 pointA, Point3 pointB)
@@ -403,17 +403,9 @@ namespace QUADATO.Harness.MathLib.Utils
         }
 
         /// <summary>
-        /// Calculates the position vector relative to fromPos and toPos.
-        /// The parameter d describes the relative position, 0.0 indicates
-        /// fromPos, 1.0 indicates toPos. All other vectors are calculated on
-        /// the enclosing line between the parameter vectors.
+        /// Calculates the position vector on the line from fromPoint through toPoint.
+        /// The parameter d is the distance from fromPoint towards toPoint.
         /// </summary>
-        /// <remarks>The term relative is misleading in this context since
-        /// the parameter d has nothing to do with the fromPos or toPos parameter.
-        /// Quite simply, the point that is indicated will
-        /// be between the two points specified and positioned according
-        /// to the d value specified.
-        /// </remarks>
         public static Point3 GetRelativePoint(Point3 fromPoint, Point3 toPoint, float d)
         {
             return GetRelativePoint(fromPoint, new Vector3(fromPoint, toPoint), d);
@@ -421,12 +413,10 @@ namespace QUADATO.Harness.MathLib.Utils
 
         /// <summary>
         /// Calculates the position vector pointing in the direction of <paramref name="dir"/> starting from fromPoint.
-        /// The parameter d describes the relative position, 0.0 indicates the original point (fromPoint), and 1.0 indicates the result the given direction.
-        /// All other vectors are calculated on the line starting in fromPoint and extending in the given direction.
+        /// The parameter d is the distance from fromPoint in the given direction.
         /// </summary>
         public static Point3 GetRelativePoint(Point3 fromPoint, Vector3 dir, float d)
         {
-            if (d.EqualsWithEps(1f)) return fromPoint + dir.ToPoint3();
             return fromPoint + (dir.ToPoint3() / dir.Length) * d;
         }
 
