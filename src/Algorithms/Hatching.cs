@@ -27,7 +27,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 		{
 			Point3List result = new Point3List();
 			List<float> dists = new List<float>( distances );
-			Matrix4 rot = Matrix4.FromRotation ( Vector3.UnitZ * angle );
+			Matrix4 rot = Matrix4.FromTranslation ( start.ToVector3() ) * Matrix4.FromRotation ( Vector3.UnitZ * angle );
 			float halfL = (length * 0.5f) + 2e-05f;
 			float next = 0.0f;
 			int idx = 0;
@@ -98,7 +98,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				p3 = tmpPt;
 			}
 
-			float newAng = (hatchAngle + (cross ? 1.5707964f : 0.0f)) % 3.1415927f;
+			float newAng = Mod ( hatchAngle + (cross ? 1.5707964f : 0.0f), 3.1415927f );
 			if ( !newAng.IsCloseToZero ( 1e-05f ) )
 			{
 				float xCut = (p5.Y - p3.Y) * Tan ( 1.5707964f - newAng );
@@ -324,7 +324,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 
 			// Trim ang
 			ang = AngleUtils.AngleWrapTo2Pi ( ang );
-			if ( ang > 3.1415927f )
+			if ( ang > 3.1415927f - 1e-05f )
 			{
 				ang -= 3.1415927f;
 			}

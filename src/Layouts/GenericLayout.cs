@@ -32,7 +32,7 @@ namespace QUADATO.Harness.MathLib.Layouts
 
     public void ComputeLayout()
     {
-      if (this._computed)
+      if (this._computed && this._layoutItems.All(li => li.Position.IsValid()))
         return;
       this.ComputeLayoutInner();
       this._computed = true;

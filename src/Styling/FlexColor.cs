@@ -57,7 +57,11 @@ namespace QUADATO.Harness.MathLib.Styling
 
         #region Copy, Assoc Conversion and Adjust Tor-s
 
-        public FlexColor(FlexColor color) : this(color.R, color.G, color.B, color.A) { }
+        public FlexColor(FlexColor color) : this(color.R, color.G, color.B, color.A)
+        {
+            Texture = color.Texture;
+            Image = color.Image;
+        }
 
         public FlexColor(Drawing.Color col) : this(col.R, col.G, col.B, col.A) { }
 
@@ -412,11 +416,11 @@ namespace QUADATO.Harness.MathLib.Styling
             var clr = reg.Match(argb).Value;
 
             if (clr.Length == 3)
-                return new FlexColor(Convert.ToByte(clr.Substring(0, 1), 16), Convert.ToByte(clr.Substring(1, 1), 16), Convert.ToByte(clr.Substring(2, 1), 16), (Byte)255);
+                return new FlexColor(Convert.ToByte(new string(clr[0], 2), 16), Convert.ToByte(new string(clr[1], 2), 16), Convert.ToByte(new string(clr[2], 2), 16), (Byte)255);
             else if (clr.Length == 6)
                 return new FlexColor(Convert.ToByte(clr.Substring(0, 2), 16), Convert.ToByte(clr.Substring(2, 2), 16), Convert.ToByte(clr.Substring(4, 2), 16), (Byte)255);
             else if (clr.Length == 4)
-                return new FlexColor(Convert.ToByte(clr.Substring(1, 1), 16), Convert.ToByte(clr.Substring(2, 1), 16), Convert.ToByte(clr.Substring(3, 1), 16), Convert.ToByte(clr.Substring(0, 1), 16));
+                return new FlexColor(Convert.ToByte(new string(clr[1], 2), 16), Convert.ToByte(new string(clr[2], 2), 16), Convert.ToByte(new string(clr[3], 2), 16), Convert.ToByte(new string(clr[0], 2), 16));
             else if (clr.Length == 8)
                 return new FlexColor(Convert.ToByte(clr.Substring(2, 2), 16), Convert.ToByte(clr.Substring(4, 2), 16), Convert.ToByte(clr.Substring(6, 2), 16), Convert.ToByte(clr.Substring(0, 2), 16));
 
@@ -437,7 +441,7 @@ namespace QUADATO.Harness.MathLib.Styling
                 Load();
                 colorName = colorName.Replace(" ", "");
                 var cod = (FlexNamedColor)Enum.Parse(typeof(FlexNamedColor), colorName, true);
-                return _dict[cod];
+                return cod == FlexNamedColor.Gray20 ? Gray20 : _dict[cod];
             }
             catch
             {
