@@ -43,39 +43,21 @@ namespace QUADATO.Harness.MathLib
         /// <summary>
         /// Column-major: index = col * 3 + row.
         /// </summary>
-        public float this[int index]
+        public unsafe float this[int index]
         {
             get
             {
-                switch (index)
-                {
-                    case 0: return m00;
-                    case 1: return m10;
-                    case 2: return m20;
-                    case 3: return m01;
-                    case 4: return m11;
-                    case 5: return m21;
-                    case 6: return m02;
-                    case 7: return m12;
-                    case 8: return m22;
-                    default: throw new ArgumentOutOfRangeException("index");
-                }
+                if (index < 0 || index > 8)
+                    throw new ArgumentOutOfRangeException("index");
+                fixed (float* m = &m00)
+                    return m[index % 3 * 3 + index / 3];
             }
             set
             {
-                switch (index)
-                {
-                    case 0: m00 = value; break;
-                    case 1: m10 = value; break;
-                    case 2: m20 = value; break;
-                    case 3: m01 = value; break;
-                    case 4: m11 = value; break;
-                    case 5: m21 = value; break;
-                    case 6: m02 = value; break;
-                    case 7: m12 = value; break;
-                    case 8: m22 = value; break;
-                    default: throw new ArgumentOutOfRangeException("index");
-                }
+                if (index < 0 || index > 8)
+                    throw new ArgumentOutOfRangeException("index");
+                fixed (float* m = &m00)
+                    m[index % 3 * 3 + index / 3] = value;
             }
         }
 

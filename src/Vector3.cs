@@ -20,10 +20,8 @@ namespace QUADATO.Harness.MathLib
         public static readonly Vector3 UnitX = new Vector3(1.0f, 0.0f, 0.0f);
         public static readonly Vector3 UnitY = new Vector3(0.0f, 1.0f, 0.0f);
         public static readonly Vector3 UnitZ = new Vector3(0.0f, 0.0f, 1.0f);
-        public static readonly Vector3 NegativeUnitX = new Vector3(-1.0f, 0.0f, 0.0f);
         public static readonly Vector3 NegativeUnitY = new Vector3(0.0f, -1.0f, 0.0f);
         public static readonly Vector3 NegativeUnitZ = new Vector3(0.0f, 0.0f, -1.0f);
-        public static readonly Vector3 Ones = new Vector3(1.0f, 1.0f, 1.0f);
 
         public float x;
         public float y;

@@ -2,17 +2,13 @@ using System;
 using System.Linq;
 using QUADATO.Harness.MathLib.Algebra;
 using Xunit;
+using static QUADATO.Harness.MathLib.Tests.CurveAndCableTests;
 
 namespace QUADATO.Harness.MathLib.Tests
 {
     public class CoreTypeTests
     {
         private const float HalfPi = (float)Math.PI / 2;
-
-        private static void Near(Vector3 expected, Vector3 actual, float eps = 1e-5f)
-        {
-            Assert.True((expected - actual).Length < eps, $"expected {expected}, got {actual}");
-        }
 
         [Fact]
         public void PointsAndVectorsComputeCompareParseAndSerialize()
@@ -37,7 +33,7 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(new Vector3(0, 0, 1), Vector3.UnitX.CrossProduct(Vector3.UnitY));
             Near(new Vector3(-4, 3, 0), v.Rotate2D(HalfPi));
             Assert.Equal(HalfPi, (float)Vector3.UnitX.OrientedAngleToOtherVector(Vector3.UnitY), 5);
-            Assert.False(Vector3.UnitX.DirectionEquals(Vector3.NegativeUnitX, 1e-5f));
+            Assert.False(Vector3.UnitX.DirectionEquals(-Vector3.UnitX, 1e-5f));
             var zero = Vector3.Zero;
             zero.Normalize();
             Assert.True(zero.IsValid());
@@ -63,7 +59,7 @@ namespace QUADATO.Harness.MathLib.Tests
         {
             var q = Quaternion.CreateFromAxisAngle(Vector3.UnitZ, HalfPi);
             Near(Vector3.UnitY, q * Vector3.UnitX);
-            Near(Vector3.NegativeUnitX, q * q * Vector3.UnitX);
+            Near(-Vector3.UnitX, q * q * Vector3.UnitX);
 
             q.ToAngleAxis(out var angle, out var axis);
             Assert.Equal(HalfPi, angle, 5);

@@ -20,6 +20,8 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.True(Math3D.Distance(expected, actual) < eps, $"expected {expected}, got {actual}");
         }
 
+        internal static void Near(Vector3 expected, Vector3 actual) => Near(expected.ToPoint3(), actual.ToPoint3());
+
         [Fact]
         public void BuildsNurbsLinesArcsAndConcatenates()
         {

@@ -127,7 +127,7 @@ namespace QUADATO.Harness.MathLib.Tests
         [Fact]
         public void Geometry3D()
         {
-            Assert.Equal(Pi, Math3D.GetAngleFrom2Vectors(Vector3.UnitX, Vector3.NegativeUnitX, Vector3.UnitZ), 5);
+            Assert.Equal(Pi, Math3D.GetAngleFrom2Vectors(Vector3.UnitX, -Vector3.UnitX, Vector3.UnitZ), 5);
             Assert.Equal(-Pi / 2, Math3D.GetAngleFrom2Vectors(Vector3.UnitX, Vector3.NegativeUnitY, Vector3.UnitZ), 5);
             Assert.Equal(Pi / 2, Math3D.GetAngle(Vector3.UnitX, Vector3.UnitY, Vector3.UnitZ), 5);
             Assert.Equal(Pi / 2, Math3D.GetAngleFrom3Points(Point3.Zero, Point3.UnitX, Point3.UnitZ), 5);

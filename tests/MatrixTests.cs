@@ -1,15 +1,11 @@
 using System;
 using Xunit;
+using static QUADATO.Harness.MathLib.Tests.CurveAndCableTests;
 
 namespace QUADATO.Harness.MathLib.Tests
 {
     public class MatrixTests
     {
-        private static void Near(Point3 expected, Point3 actual, float eps = 1e-5f)
-        {
-            Assert.True((expected - actual).ToVector3().Length < eps, $"expected {expected}, got {actual}");
-        }
-
         [Fact]
         public void RotateTranslateInvertAndPlane()
         {
@@ -41,11 +37,11 @@ namespace QUADATO.Harness.MathLib.Tests
         public void FrameAndDirectionRotations()
         {
             // raw, unnormalized axes map X onto Y and Y onto -X
-            var frame = Matrix4.FromRotation(new Vector3(2, 0, 0), new Vector3(0, 3, 0), Vector3.UnitY, Vector3.NegativeUnitX);
+            var frame = Matrix4.FromRotation(new Vector3(2, 0, 0), new Vector3(0, 3, 0), Vector3.UnitY, -Vector3.UnitX);
             Near(new Point3(0, 1, 0), frame * new Point3(1, 0, 0));
             Near(new Point3(0, 0, 1), frame * new Point3(0, 0, 1));
 
-            var opposite = Matrix4.FromRotation(Vector3.UnitX, Vector3.NegativeUnitX, Vector3.UnitZ);
+            var opposite = Matrix4.FromRotation(Vector3.UnitX, -Vector3.UnitX, Vector3.UnitZ);
             Near(new Point3(-1, 0, 0), opposite * new Point3(1, 0, 0));
             Near(new Point3(0, 0, 1), opposite * new Point3(0, 0, 1));
 
@@ -63,7 +59,9 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(1.0, columns.Determinant, 5);
             var back = columns.Inverse() * (columns * new Vector3(1, -2, 3));
             Assert.True(back.EqualsWithEps(new Vector3(1, -2, 3)));
-            Assert.Equal(columns[1], (float)((Algebra.Matrix)columns)[1]);
+            Assert.Equal(2, columns[1]);
+            Assert.Equal(6.0, ((Algebra.Matrix)columns)[1, 2]);
+            Assert.Equal(7f, ((Matrix4)(Algebra.Matrix)(Matrix4.FromTranslation(new Vector3(5, 6, 7))))[2, 3]);
         }
     }
 }
