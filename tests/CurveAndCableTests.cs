@@ -129,6 +129,12 @@ namespace QUADATO.Harness.MathLib.Tests
             Near(new Point3(0, 10, 0), points.Last());
             Assert.Equal(2, p1.RealRadius);
 
+            var straight = Interpolation.Interpolation.InterpolatePolycylinderSegmentLegacy(
+                new PolycylinderPoint(new Point3(-30, 0, 0)), Control(0, 0, 0), Control(10, 0, 0), new PolycylinderPoint(new Point3(20, 0, 0)), 0.2f);
+            Near(Point3.Zero, straight.First());
+            Near(new Point3(10, 0, 0), straight.Last());
+            Assert.All(straight, p => Assert.Equal(0, p.y, 5));
+
             Interpolation.Interpolation.ComputePolycylinderShell(new[] { Point3.Zero, new Point3(0, 0, 5) }, 1, 8, out var shellPoints, out var shellFaces);
             Assert.Equal(16, shellPoints.Count);
             Assert.All(shellPoints, p => Assert.Equal(1, new Point2(p.x, p.y).ToVector2().Length, 4));
@@ -176,6 +182,8 @@ namespace QUADATO.Harness.MathLib.Tests
             BranchPointsBase branch = new BranchControlPoints(new BranchInfo("a"), new[] { Plain(0), Plain(10) });
             var plainTrajectory = branch.GetTrajectory();
             Assert.Equal(2, plainTrajectory.Count());
+            BranchPointsBase points = new BranchPoints(new BranchInfo("p"), new FlatPoint[] { Plain(0), Plain(3) });
+            Assert.Equal(3, points.GetTrajectory().First().Length);
 
             var moved = Plain(0);
             Assert.Equal(4, Math3D.Distance(moved.PointsTop[0], moved.PointsTop[1]), 4);

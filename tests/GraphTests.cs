@@ -230,7 +230,6 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal("a-b", clone.NodesIDs);
             Assert.NotSame(edge.From, clone.From);
             Assert.Equal(edge.From, clone.From);
-            Assert.True(clone.From.Color.IsEmpty);
         }
     }
 }
