@@ -48,7 +48,8 @@ namespace QUADATO.Harness.MathLib
 		public static readonly Quaternion UnitZ = new Quaternion(0, 0, 1, 0);
 		public static readonly Quaternion UnitW = new Quaternion(0, 0, 0, 1);
 		/// <summary>
-		/// The error value that Inverse and ToAngleAxis fall back to, and the starting value in Exp; because NaN never compares equal, Invalid == Invalid is false.
+		/// The error value that Inverse and ToAngleAxis fall back to, and the starting value in Exp;
+		/// because NaN never compares equal, Invalid == Invalid is false.
 		/// </summary>
 		public static readonly Quaternion Invalid = new Quaternion(float.NaN, float.NaN, float.NaN, float.NaN);
 
