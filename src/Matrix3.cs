@@ -63,12 +63,7 @@ namespace QUADATO.Harness.MathLib
 
         public double Determinant
         {
-            get
-            {
-                return (double)m00 * ((double)m11 * m22 - (double)m12 * m21)
-                     - (double)m01 * ((double)m10 * m22 - (double)m12 * m20)
-                     + (double)m02 * ((double)m10 * m21 - (double)m11 * m20);
-            }
+            get { return ((Algebra.Matrix)this).Determinant; }
         }
 
         /// <summary>
@@ -76,13 +71,8 @@ namespace QUADATO.Harness.MathLib
         /// </summary>
         public Matrix3 Inverse()
         {
-            double det = Determinant;
-            if (Math.Abs(det) < 1e-12)
-                return Invalid;
-            return new Matrix3(
-                (float)((m11 * m22 - m12 * m21) / det), (float)((m02 * m21 - m01 * m22) / det), (float)((m01 * m12 - m02 * m11) / det),
-                (float)((m12 * m20 - m10 * m22) / det), (float)((m00 * m22 - m02 * m20) / det), (float)((m02 * m10 - m00 * m12) / det),
-                (float)((m10 * m21 - m11 * m20) / det), (float)((m01 * m20 - m00 * m21) / det), (float)((m00 * m11 - m01 * m10) / det));
+            Algebra.Matrix inverse = ((Algebra.Matrix)this).Inverted();
+            return inverse == null ? Invalid : (Matrix3)inverse;
         }
 
         public static Matrix3 operator -(Matrix3 m)
