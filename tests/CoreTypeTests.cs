@@ -118,6 +118,12 @@ namespace QUADATO.Harness.MathLib.Tests
             m3.RemoveColumn(2);
             Assert.Equal(new double[] { 3, 1 }, m3.GetCol(1));
 
+            var wide = new Matrix(2, 3);
+            wide.SetRow(0, new double[] { 1, 2, 3 });
+            wide.SetRow(1, new double[] { 4, 5, 6 });
+            Assert.Equal(new double[] { -2, -2 }, wide * new double[] { 1, 0, -1 });
+            Assert.Equal(new double[] { 5, 7, 9 }, new double[] { 1, 1 } * wide);
+
             Assert.Equal(new[] { 2.0, 1.0 }, LinearSystemSolver.Solve(new LinearSystemMatrix(2, 2, 1, 5, 1, -1, 1)));
             Assert.Equal(new[] { 2.0, 0.0 }, LinearSystemSolver.Solve(new LinearSystemMatrix(2, 1, 1, 2, 2, 2, 4)));
             Assert.Equal(new[] { 2.0, 1.0 }, QuadraticEquationSolver.Solve(1, -3, 2));

@@ -91,6 +91,9 @@ namespace QUADATO.Harness.MathLib.Tests
             Near(new Point3(0, 1, 0), points.Last());
             ellipse.TransformBy(Matrix4.FromTranslation(new Vector3(5, 0, 0)) * Matrix4.FromRotation(HalfPi, Vector3.UnitZ));
             Near(new Point3(5, 2, 0), ellipse.Major);
+            var turned = new ElArcVals(new Point3(2, 0, 0), new Vector3(0, 2, 0), new Vector3(-1, 0, 0), 0, 0.25);
+            Near(new Point3(2, 2, 0), turned.StartPoint);
+            Near(new Point3(1, 0, 0), turned.EndPoint);
         }
 
         [Fact]
@@ -237,6 +240,11 @@ namespace QUADATO.Harness.MathLib.Tests
             t.Reset();
             Assert.True(t.Matrix.IsIdentity());
             Assert.True(t.Translation.EqualsWithEps(Vector3.Zero));
+
+            var turned = new Transform(Matrix4.FromTransform(Vector3.Zero, new Vector3(0, 0, HalfPi), new Vector3(2, 1, 1)));
+            turned.Translation = new Vector3(1, 2, 3);
+            Near(new Point3(1, 4, 3), turned.Matrix * Point3.UnitX);
+            Assert.True(turned.Matrix.Scale.EqualsWithEps(new Vector3(2, 1, 1)));
 
             var moved = Matrix4Transform.Identity.TransformBy(Matrix4.FromTranslation(new Vector3(1, 2, 3)));
             Near(new Point3(2, 2, 3), moved.Matrix * Point3.UnitX);

@@ -33,6 +33,10 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(new Point3(1.5f, 2, 1), box.Center);
             Assert.Equal(new Point3(3, 4, 2), box[7]);
             Assert.Equal(new Point3(3, 4, 2), Box.SumBoxes(new[] { Box.Invalid, box }).max);
+            var moved = new Box(Point3.Zero, new Point3(1, 1, 1));
+            moved.Translate(new Vector3(1, 2, 3));
+            Assert.Equal(new Point3(1, 2, 3), moved.min);
+            Assert.Equal(new Point3(2, 3, 4), moved.max);
 
             var aabb = AABB2.CreateFromPoints(new[] { new Point2(1, 5), new Point2(3, 1), new Point2(2, 2) });
             Assert.Equal(new Point2(2, 3), aabb.Center);
@@ -118,7 +122,7 @@ namespace QUADATO.Harness.MathLib.Tests
 
             var text = Math2D.GetTextPosByAlign("x", new Point3(10, 10, 0), new Vector3(4, 2, 0), 0, TxtHLocation.Left, TxtVLocation.Bottom);
             Near(new Point3(12, 11, 0), text);
-            Near(new Point3(0, 5, 0), Math2D.SnapToRadialGrid(Point3.Zero, Point3.UnitX, 4, new Point3(0.4f, 4.6f, 0), 1));
+            Near(new Point3(10, 13, 0), Math2D.SnapToRadialGrid(new Point3(10, 10, 0), new Point3(11, 10, 0), 4, new Point3(10.3f, 12.8f, 0), 1));
             Near(new Point3(1, 1, 0), Math2D.GetPointProjectionOntoLine(new Point3(0, 2, 0), Point3.Zero, new Point3(2, 2, 0)));
             Assert.Equal(1, Math2D.GetLineSegmentPointDistance(new Point3(1, 1, 0), Point3.Zero, new Point3(2, 0, 0)), 5);
             Assert.Equal(Math.Sqrt(2), Math2D.GetLineSegmentPointDistance(new Point3(3, 1, 0), Point3.Zero, new Point3(2, 0, 0)), 5);
@@ -154,6 +158,9 @@ namespace QUADATO.Harness.MathLib.Tests
             Math3D.TransformPoints(pts, Matrix4.FromTranslation(Vector3.UnitZ));
             Math3D.ScalePoints(pts, 2, 2, 2);
             Near(new Point3(2, 0, 2), pts[0]);
+            var clamped = new Point3(2, -3, 0.5f);
+            clamped.NormalizeManhattan();
+            Assert.Equal(new Point3(1, -1, 0.5f), clamped);
         }
 
         [Fact]
@@ -187,6 +194,23 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(guid, guid.EncodeGuidToBase64String().DecodeBase64ToGuid());
             Assert.Equal(guid, guid.GUIDtoString().ToGUID());
             Assert.Equal(32, GuidUtils.GenerateGUID().Length);
+        }
+
+        /// <summary>
+        /// The volume a closed mesh encloses: its faces fanned into triangles, each spanning a tetrahedron with the origin.
+        /// </summary>
+        private static double Volume(Point3[] points, int[] faces)
+        {
+            double volume = 0;
+            for (int j = 0; j < faces.Length; j += faces[j] + 1)
+            {
+                for (int i = 2; i < faces[j]; i++)
+                {
+                    Vector3 a = points[faces[j + 1]].ToVector3(), b = points[faces[j + i]].ToVector3(), c = points[faces[j + i + 1]].ToVector3();
+                    volume += a.DotProduct(Vector3.Cross(b, c)) / 6;
+                }
+            }
+            return Math.Abs(volume);
         }
 
         /// <summary>
@@ -231,6 +255,9 @@ namespace QUADATO.Harness.MathLib.Tests
             Primitives.CreateRevolvedProtrusion(new Point3List(new Point3(1, 0, 0), new Point3(2, 0, 0), new Point3(2, 0, 1)), 0, Pi / 2, 8,
                 out points, out faces, (p, f) => f);
             AssertMesh(points, faces, new Point3(0, 0, 0), new Point3(2, 2, 1));
+            Primitives.CreateRevolvedProtrusion(new Point3List(new Point3(0, 0, 2), Point3.Zero, Point3.UnitX, new Point3(1, 0, 2)), 0, 2 * Pi, 8,
+                out points, out faces, (p, f) => f);
+            Assert.Equal(4 * Math.Sqrt(2), Volume(points, faces), 3);
             Primitives.CreateTorus(3, 1, 8, out points, out faces, out normals, out tcoords);
             AssertMesh(points, faces, new Point3(-4, -4, -1), new Point3(4, 4, 1));
             Assert.True(Primitives.CreateFacePrism(new Point3List(Point3.Zero, Point3.UnitX, Point3.UnitY), new Plane(Point3.Zero, Vector3.UnitZ), out points, out faces));
@@ -282,6 +309,15 @@ namespace QUADATO.Harness.MathLib.Tests
                 Dimensions.DimOrientation.Align, ref hLocation, ref vLocation, ref rotation);
             Near(new Point3(-0.198f, 0, 0), lines[4]);
             Assert.Equal(Pi / 2, rotation, 5);
+
+            var cross = Point3.Invalid;
+            var scale = new Vector3(2, 2, 0);
+            Dimensions.ComputeDimensionCoordinates(Point3.Zero, new Point3(0, 4, 0), new Point3(-1, 2, 0), Dimensions.DimOrientation.Vertical,
+                ref cross, ref hLocation, ref vLocation, ref rotation, scale, out var dis1, out _, out _);
+            Assert.Equal(-0.996f, dis1, 5);
+            Dimensions.ComputeDimensionCoordinates(Point3.Zero, new Point3(4, 3, 0), new Point3(0.8f, 3.1f, 0), Dimensions.DimOrientation.Align,
+                ref cross, ref hLocation, ref vLocation, ref rotation, scale, out dis1, out _, out _);
+            Assert.Equal(1.996f, dis1, 4);
         }
 
         [Fact]

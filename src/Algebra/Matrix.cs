@@ -334,8 +334,8 @@ namespace QUADATO.Harness.MathLib.Algebra
             if (m == null || vector == null || m.RowCount != vector.Length)
                 return null;
 
-            var resVec = new double[vector.Length];
-            for (var i = 0; i < vector.Length; i++)
+            var resVec = new double[m.ColumnCount];
+            for (var i = 0; i < m.ColumnCount; i++)
             {
                 resVec[i] = DotProduct(vector, m.GetCol(i));
             }
@@ -348,8 +348,8 @@ namespace QUADATO.Harness.MathLib.Algebra
             if (m == null || vector == null || m.ColumnCount != vector.Length)
                 return null;
 
-            var resVec = new double[vector.Length];
-            for (var i = 0; i < vector.Length; i++)
+            var resVec = new double[m.RowCount];
+            for (var i = 0; i < m.RowCount; i++)
             {
                 resVec[i] = DotProduct(m.GetRow(i), vector);
             }

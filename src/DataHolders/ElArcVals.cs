@@ -93,6 +93,22 @@ namespace QUADATO.Harness.MathLib.DataHolders
 			// Start and end are relative so they do not need to be transformed
 		}
 
+		public override Point3 StartPoint
+		{
+			get { return GetPointAt(Start); }
+		}
+
+		public override Point3 EndPoint
+		{
+			get { return GetPointAt(End); }
+		}
+
+		private Point3 GetPointAt(float turn)
+		{
+			var angle = turn*(float)(Math.PI * 2);
+			return Center + (float)Math.Cos(angle)*MajorOffset + (float)Math.Sin(angle)*MinorOffset;
+		}
+
 		/// <summary>
 		/// converts the elliptic arc to polyline approximation
 		/// </summary>

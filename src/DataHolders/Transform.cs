@@ -120,8 +120,8 @@ namespace QUADATO.Harness.MathLib.DataHolders
 		{
 			Reset(); // reset current transformation
 			TranslateBy(t);
-			RotateBy(r, t.ToPoint3());
 			ScaleBy(s, t.ToPoint3());
+			RotateBy(r, t.ToPoint3());
 		}
 
 

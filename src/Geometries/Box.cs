@@ -187,8 +187,8 @@ namespace QUADATO.Harness.MathLib.Geometries
         /// <param name="v">ranslation vector</param>
         public void Translate(Vector3 v)
         {
-            min.x += v.x; min.y += v.y;
-            max.x += v.x; max.y += v.y;
+            min.x += v.x; min.y += v.y; min.z += v.z;
+            max.x += v.x; max.y += v.y; max.z += v.z;
         }
 
         public Point3List ToPointList()

@@ -519,7 +519,7 @@ namespace QUADATO.Harness.MathLib.Geometries
             float angleSum = endAngle - startAngle;
             bool isFullCircle = (angleSum % (float)(Math.PI * 2)).EqualsWithEps(0f);
             bool hasOnAxisStart = crossSection[0].x.IsCloseToZero()
-                && (crossSection[1].x.IsCloseToZero() || crossSection[crossSection.Count - 1].x.IsCloseToZero());
+                && crossSection[crossSection.Count - 1].x.IsCloseToZero();
 
             if (angleSum < 0)
             {

@@ -53,7 +53,7 @@ namespace QUADATO.Harness.MathLib.Utils
                     {
                         Point3 dim = textPosition - cross;
                         Vector3 dimVector = dim.ToVector3();
-                        dis1 = dis2 = dimVector.Length - DIM_TEXT_PADDING;
+                        dis1 = dis2 = dimVector.Length - textPadding;
                         if (MathUtils.Abs(angle) < 0.001f || MathUtils.Abs(angle - 6.2831855f) < 0.001f)
                         {
                             textRotation = 4.71238898038469f;
@@ -120,11 +120,11 @@ namespace QUADATO.Harness.MathLib.Utils
                     hLocation = TxtHLocation.Center;
                     vLocation = TxtVLocation.Bottom;
                     if (textPosition.X < point1.X || textPosition.X < point2.X)
-                        tpad = DIM_TEXT_PADDING;
+                        tpad = textPadding;
                     else
                     {
                         vLocation = TxtVLocation.Top;
-                        tpad = -DIM_TEXT_PADDING;
+                        tpad = -textPadding;
                     }
                     dis1 = textPosition.X - point1.X + tpad;
                     dis2 = textPosition.X - point2.X + tpad;

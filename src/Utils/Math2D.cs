@@ -967,7 +967,7 @@ namespace QUADATO.Harness.MathLib.Utils
             Point3 center = new Point3(gridCenter.x, gridCenter.y, 0f);
             Point3 refPoint = new Point3(gridRefPoint.x, gridRefPoint.y, 0f);
             Point3 flatPoint = new Point3(point.x, point.y, 0f);
-            float refAngle = GetAngleFromXAxis(Point3.Zero, refPoint);
+            float refAngle = GetAngleFromXAxis(center, refPoint);
             float angleStep = 2f * (float)Math.PI / gridRayCount;
             float snappedAngle = MathUtils.Round((GetAngleFromXAxis(center, flatPoint) - refAngle) / angleStep) * angleStep + refAngle;
             float distance = Math3D.Distance(center, flatPoint);

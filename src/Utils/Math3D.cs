@@ -898,7 +898,7 @@ namespace QUADATO.Harness.MathLib.Utils
             return 0.5f * Distance(providerMatrix * ptA, providerMatrix * ptB);
         }
 
-        public static void NormalizeManhattan(this Point3 point)
+        public static void NormalizeManhattan(this ref Point3 point)
         {
             if (point.x < -1f) point.x = -1f;
             if (point.x > 1f) point.x = 1f;
