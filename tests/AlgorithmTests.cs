@@ -35,8 +35,8 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(Math.Sqrt(0.5), BundleDiameter.BendRadius(Point3.Zero, Point3.UnitX, Point3.UnitY), 5);
         }
 
-        private static float[] Xs(Point3List points) => points.Select(p => (float)Math.Round(p.x, 3)).Distinct().OrderBy(x => x).ToArray();
-        private static float[] Ys(Point3List points) => points.Select(p => (float)Math.Round(p.y, 3)).Distinct().OrderBy(y => y).ToArray();
+        private static float[] Xs(IEnumerable<Point3> points) => points.Select(p => (float)Math.Round(p.x, 3)).Distinct().OrderBy(x => x).ToArray();
+        private static float[] Ys(IEnumerable<Point3> points) => points.Select(p => (float)Math.Round(p.y, 3)).Distinct().OrderBy(y => y).ToArray();
 
         [Fact]
         public void HatchingLinesFillTheProfile()
@@ -67,6 +67,18 @@ namespace QUADATO.Harness.MathLib.Tests
             var flat = Hatching.GenerateLinePoints(profile, centres, radii, 0, 0.5f, true, true, false, false);
             Assert.Equal(new[] { -0.5f, 0, 0.5f }, Ys(flat));
             Assert.Equal(Ys(flat), Ys(Hatching.GenerateLinePoints(profile, centres, radii, Pi, 0.5f, true, true, false, false)));
+
+            // a 4 x 2 rectangle with corners of radius 0.5: the right side from the bottom edge up, the left side its mirror through the centre;
+            // the bottom right corner runs across the angle 0
+            var right = new[] { new Point3(1.5f, -1, 0), new Point3(2, -0.5f, 0), new Point3(2, -0.25f, 0), new Point3(2, 0, 0), new Point3(2, 0.25f, 0), new Point3(2, 0.5f, 0), new Point3(1.5f, 1, 0) };
+            var rounded = new Point3List(right.Concat(right.Select(p => p * -1)));
+            var corners = new Point3List(new Point3(1.5f, -0.5f, 0), new Point3(1.5f, 0.5f, 0), new Point3(-1.5f, 0.5f, 0), new Point3(-1.5f, -0.5f, 0));
+            var cornerRadii = new List<float> { 0.5f, 0.5f, 0.5f, 0.5f };
+            var rows = Hatching.GenerateLinePoints(rounded, corners, cornerRadii, 0, 0.35f, false, false, false, false);
+            Assert.Equal(new[] { -1.977f, 1.977f }, Xs(rows.Where(p => Math.Abs(p.y + 0.65f) < 1e-3f)));
+            Assert.Equal(new[] { -2f, 2f }, Xs(rows.Where(p => Math.Abs(p.y + 0.3f) < 1e-3f)));
+            var columns = Hatching.GenerateLinePoints(rounded, corners, cornerRadii, Pi / 2, 0.3f, false, false, false, false);
+            Assert.Equal(new[] { -0.99f, 0.99f }, Ys(columns.Where(p => Math.Abs(p.x - 1.6f) < 1e-3f)));
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace QUADATO.Harness.MathLib.Tests
 
     public class GraphTests
     {
-        private static readonly Dictionary<string, Item> Items = "abcdefgxyz".ToDictionary(c => c.ToString(), c => new Item(c.ToString()));
+        private static readonly Dictionary<string, Item> Items = "abcdefghijklmnopqrxyz".ToDictionary(c => c.ToString(), c => new Item(c.ToString()));
 
         /// <summary>
         /// Edges written as "a-b:1 b-c" (cost after the colon, none when left out).
@@ -113,16 +113,24 @@ namespace QUADATO.Harness.MathLib.Tests
         [Fact]
         public void DistanceMatrixShortestAndLongestPaths()
         {
-            var g = Di("a-b:1 b-c:2 a-d:5 d-c:1");
-            GraphNode<Item> a = g.GetNodeByID("a"), c = g.GetNodeByID("c");
+            // direct edges d-e and a-c are only the first candidates
+            var g = Di("a-b:2 b-c:3 a-d:1 d-c:1 c-e:2 d-e:8");
+            var matrix = g.ToDistanceMatrix(DiGraph.DistanceMatrix.EvaluatorShortest);
+            var shortest = matrix.GetPath(g.GetNodeByID("a"), g.GetNodeByID("e"));
+            Assert.Equal(4, shortest.First);
+            Assert.Equal("dce", Ids(shortest.Second));
+            Assert.Equal(3, matrix.GetPath(g.GetNodeByID("d"), g.GetNodeByID("e")).First);
 
-            var shortest = g.ToDistanceMatrix(DiGraph.DistanceMatrix.EvaluatorShortest).GetPath(a, c);
-            Assert.Equal(3, shortest.First);
-            Assert.Equal("bc", Ids(shortest.Second));
+            g = Di("a-b:2 b-c:2 a-c:3");
+            var longest = g.ToDistanceMatrix(DiGraph.DistanceMatrix.EvaluatorLongest).GetPath(g.GetNodeByID("a"), g.GetNodeByID("c"));
+            Assert.Equal(4, longest.First);
+            Assert.Equal("bc", Ids(longest.Second));
 
-            var longest = g.ToDistanceMatrix(DiGraph.DistanceMatrix.EvaluatorLongest).GetPath(a, c);
-            Assert.Equal(6, longest.First);
-            Assert.Equal("dc", Ids(longest.Second));
+            // a-c is remembered from the first call and read as a route, not as an edge
+            g = Di("c-d:1 a-b:1 b-c:1");
+            matrix = g.ToDistanceMatrix(DiGraph.DistanceMatrix.EvaluatorShortest);
+            matrix.GetPath(g.GetNodeByID("a"), g.GetNodeByID("c"));
+            Assert.Equal("bcd", Ids(matrix.GetPath(g.GetNodeByID("a"), g.GetNodeByID("d")).Second));
         }
 
         [Fact]
@@ -195,6 +203,13 @@ namespace QUADATO.Harness.MathLib.Tests
 
             Assert.Null(ga.MapTo(Un("x-y y-z z-x")));
             Assert.Empty(new UnGraph().MapTo(new UnGraph()).GetAllNodeMappings());
+
+            // graphs in several parts
+            ga = Un("a-b b-c c-a d-e");
+            map = ga.MapTo(Un("x-y y-z z-x f-g"));
+            Assert.Equal(5, map.GetAllNodeMappings().Count());
+            Assert.Equal(4, map.GetAllEdgeMappings().Count());
+            Assert.Null(Un("a-b b-c c-a d-e e-f f-g g-h h-i i-d").MapTo(Un("j-k k-l l-j m-n n-o o-m p-q q-r r-p")));
         }
 
         [Fact]

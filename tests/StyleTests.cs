@@ -58,6 +58,8 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(string.Empty, FlexColor.GetColorCode(FlexColor.Invalid));
             Assert.Equal("RDBK", FlexMultiColor.GetColorCode(new FlexMultiColor(FlexColor.Red, FlexColor.Black)));
             Assert.Equal("GN", FlexMultiColor.GetColorCode(FlexColor.Green));
+            // hue 357.6 lies 3 degrees from red the short way round
+            Assert.Equal("RD", FlexColor.GetColorCode(FlexColor.FromRGB255(255, 0, 10)));
         }
 
         [Fact]
@@ -75,6 +77,7 @@ namespace QUADATO.Harness.MathLib.Tests
             var textured = new FlexColor(FlexColor.Red, 1, "wood", "wood.png");
             Assert.Equal("wood", textured.ChangeAlpha(0.5f).Texture);
             Assert.Equal("wood.png", textured.CreateInverted().Image);
+            Assert.True(FlexColor.AreSame(new FlexColor("wood", "wood.png"), new FlexColor("wood", "wood.png"), true));
         }
 
         [Fact]
@@ -106,6 +109,7 @@ namespace QUADATO.Harness.MathLib.Tests
             }
             Assert.Equal(FlexFont.Default, FlexFont.CorrectIvalidFont(FlexFont.Invalid));
             Assert.Equal(FlexFont.Default.ChangeSize(8), FlexFont.CorrectIvalidFont(new FlexFont(null, 8)));
+            Assert.Equal(FontSizeUnit.Points, FlexFont.CorrectIvalidFont(new FlexFont("DejaVu Sans", 10) { Unit = FontSizeUnit.Points, WidthFactor = 0.8f }).Unit);
 
             var location = new FlexLocation(TxtHLocation.Right, TxtVLocation.Top);
             Assert.Equal(new Point3(9, 18, 0), location.GetTextPosition(Point3.Zero, new Point3(10, 20, 0), true));

@@ -889,7 +889,8 @@ namespace QUADATO.Harness.MathLib.Algorithms
 
 			// Сортировка точек
 			// Вычисление условий обработки точек
-			if ( Math2D.GetAngleFromXAxis ( S, A ) < Math2D.GetAngleFromXAxis ( S, B ) )
+			// the arc runs anticlockwise from a to b the short way, also across the angle 0
+			if ( AngleUtils.AngleWrapTo2Pi ( Math2D.GetAngleFromXAxis ( S, B ) - Math2D.GetAngleFromXAxis ( S, A ) ) < 3.1415927f )
 			{
 				a = A;
 				b = B;

@@ -464,6 +464,7 @@ namespace QUADATO.Harness.MathLib.Graph
 
             public void InitEmpty(IEnumerable<NT> nodes) {
                 Clear();
+                _searched.Clear();
                 foreach (var n1 in nodes) {
                     Add(n1, new Dictionary<NT, Pair<double, IEnumerable<NT>>>());
                     foreach (var n2 in nodes) {
@@ -484,6 +485,7 @@ namespace QUADATO.Harness.MathLib.Graph
                 }
             }
             private Func<double?, double?, bool> _eval;
+            private readonly HashSet<Tuple<NT, NT>> _searched = new HashSet<Tuple<NT, NT>>();
 
             public static bool EvaluatorLongest(double? a, double? b) {
                 if (IsLenValid(a)) {
@@ -510,21 +512,19 @@ namespace QUADATO.Harness.MathLib.Graph
             /// <returns>Configured path object</returns>
             public Pair<double, IEnumerable<NT>> GetPath(NT start, NT end, int depth = 0) {
                 Pair<double, IEnumerable<NT>> path = this[start][end];
-                if (path.First.IsNaN()) {
-                    path = new Pair<double, IEnumerable<NT>>(double.PositiveInfinity, null);
-                    if (start == end) {
-                        path.First = 0;
-                        path.Second = new NT[0];
-                        return path;
+                if (start != end && _searched.Add(Tuple.Create(start, end))) {
+                    // a direct edge is only a first candidate: routes through other nodes are weighed against it
+                    if (path.First.IsNaN()) {
+                        path = new Pair<double, IEnumerable<NT>>(double.PositiveInfinity, null);
+                        this[start][end] = path;
                     }
 
-                    this[start][end] = path;
                     var toExplore = GetReachableNodes(start).ToList();
                     foreach (var other in toExplore) {
                         var p = GetPath(other.Second, end, depth + 1);
                         if (_eval(p.First + other.First, path.First)) {
                             path.First = p.First + other.First;
-                            path.Second = new NT[] { other.Second }.Concat(p.Second).ToArray();
+                            path.Second = this[start][other.Second].Second.Concat(p.Second).ToArray();
                         }
                     }
                 }

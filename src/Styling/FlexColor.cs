@@ -374,7 +374,7 @@ namespace QUADATO.Harness.MathLib.Styling
             if (!u.IsValid() && !v.IsValid())
                 return true;
 
-            return u.A == v.A && u.R == v.R && u.G == v.G && u.B == v.B && u.Texture == v.Texture;
+            return u.A.Equals(v.A) && u.R.Equals(v.R) && u.G.Equals(v.G) && u.B.Equals(v.B) && u.Texture == v.Texture;
         }
 
         public static Boolean operator !=(FColor u, FColor v)
@@ -603,6 +603,7 @@ namespace QUADATO.Harness.MathLib.Styling
             var brg = (int)(drC1.GetBrightness() * 256);
             var drC2 = (Drawing.Color)c2;
             hue -= (int)drC2.GetHue();
+            hue = Math.Min(Math.Abs(hue), 360 - Math.Abs(hue)); // the hue is an angle: the shorter way round
             sat -= (int)(drC2.GetSaturation() * 256);
             brg -= (int)(drC2.GetBrightness() * 256);
             return (int)Math.Sqrt(hue * hue + sat * sat + brg * brg);

@@ -70,6 +70,7 @@ namespace QUADATO.Harness.MathLib.Styling
 			: this(prototypeFont.FamilyName, prototypeFont.Size, prototypeFont.Bold, prototypeFont.Italic, prototypeFont.Underlined)
 		{
 			this._widthFactor = prototypeFont.WidthFactor;
+			this._unit = prototypeFont.Unit;
 		}
 
 		public float WidthFactor

@@ -55,8 +55,8 @@ namespace QUADATO.Harness.MathLib.Graph.Comparers
 			_mapping = new GraphMapping<T, NT, ET>();
 			BigInteger combinations = 1;
 			_nodesByEdgeCountA.Select(kvp => MathUtils.Fac((uint) kvp.Value.Count)).ForEach(i => combinations = BigInteger.Multiply(combinations, i));
-			NT first = _graphA.GetNodes().FirstOrDefault();
-			return first == null || CreateMapIncrement(ref _mapping, first) ? _mapping : null;
+			// every node of A, so that each connected part is mapped
+			return _graphA.GetNodes().All(nodeA => CreateMapIncrement(ref _mapping, nodeA)) ? _mapping : null;
 		}
 
 		private bool CreateMapIncrement(ref GraphMapping<T, NT, ET> mapping, NT nodeA) {
