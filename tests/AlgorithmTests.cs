@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using QUADATO.Harness.MathLib.Algorithms;
 using QUADATO.Harness.MathLib.Animation;
 using QUADATO.Harness.MathLib.Geometries;
@@ -79,12 +80,18 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(new[] { -2f, 2f }, Xs(rows.Where(p => Math.Abs(p.y + 0.3f) < 1e-3f)));
             var columns = Hatching.GenerateLinePoints(rounded, corners, cornerRadii, Pi / 2, 0.3f, false, false, false, false);
             Assert.Equal(new[] { -0.99f, 0.99f }, Ys(columns.Where(p => Math.Abs(p.x - 1.6f) < 1e-3f)));
+
+            // far from the origin a 1e-5 step no longer moves a row that runs along the right side's horizontal top edge
+            var notched = new Point3List(new[] { new Point3(1, -1, 0), new Point3(1, 0, 0), new Point3(0.5f, 0, 0), new Point3(-1, 1, 0), new Point3(-1, 0, 0), new Point3(-1, -1, 0) }
+                .Select(p => p + new Point3(0, 1000000, 0)));
+            Assert.True(Task.Run(() => Hatching.GenerateLinePoints(notched, centres, radii, 0, 0.5f, true, true, false, false)).Wait(5000));
         }
 
         [Fact]
         public void GreatestCommonDivisorOfIntsAndFloats()
         {
             Assert.Equal(6, GreatesCommonDivisor.GreatestCommonDivisor(12, 18));
+            Assert.Equal(6, GreatesCommonDivisor.GreatestCommonDivisor(12, -18));
             Assert.Equal(0.5f, GreatesCommonDivisor.GreatestCommonDivisor(1.5f, 0.5f), 5);
         }
 

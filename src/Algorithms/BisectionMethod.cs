@@ -33,7 +33,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 			double lastValueAtPrediction = Function(LowerEndpoint), valueAtPrediction = Function(RegionCenter);
 			double difference = Math.Abs(lastValueAtPrediction - valueAtPrediction);
 
-			while (difference >= Epsilon)
+			while (Region >= Epsilon)
 			{
 				if (valueAtPrediction > 0)
 				{

@@ -233,9 +233,10 @@ namespace QUADATO.Harness.MathLib.Algorithms
         internal static int GetCellIndex(float coord)
         {
             var zero = cells.Count / 2;
-            coord -= Math.Sign(coord) * 0.5f * cellSize;
+            var sign = Math.Sign(coord);
+            coord = Math.Abs(coord) - 0.5f * cellSize;
             var pos = (int) Math.Ceiling(coord / cellSize);
-            return zero + Math.Sign(coord) * pos;
+            return zero + sign * pos;
         }
 
         private static IEnumerable<Circle> GetCircsFromCells(IEnumerable<Cell> cc, List<Circle> circles)

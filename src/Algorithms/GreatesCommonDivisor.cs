@@ -7,6 +7,8 @@ namespace QUADATO.Harness.MathLib.Algorithms
     {
         public static int GreatestCommonDivisor(int a, int b)
         {
+            a = System.Math.Abs(a);
+            b = System.Math.Abs(b);
             if (a > 0 && b == 0)
                 return a;
 

@@ -458,6 +458,8 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				for ( int i = 1; i < cnt; ++i )
 				{
 					vpoint.y = bottomY + (i * dist);
+					float Ybound = bottomY + ((i + 1) * dist);
+					bool stuck = vpoint.y + 1e-05f <= vpoint.y;
 
 					bool flag = true;
 					while ( flag )
@@ -472,9 +474,17 @@ namespace QUADATO.Harness.MathLib.Algorithms
 						{
 							flag = false;
 						}
+
+						if ( stuck || vpoint.y >= Ybound )
+						{
+							flag = false;
+						}
 					}
 
-					result.AddRange ( xPts.Values );
+					if ( vpoint.y < Ybound )
+					{
+						result.AddRange ( xPts.Values );
+					}
 				}
 			}
 
