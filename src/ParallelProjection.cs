@@ -1,7 +1,7 @@
 /*
  * Builds 4x4 affine matrices that move points into a base given by an origin and three vectors, or
- * that flatten points along a direction. It also projects single points onto a plane by removing
- * the part of their offset that lies along a direction. ComputeParallelProjector chains three
+ * that flatten points along a direction. It also projects single points onto a plane by moving
+ * them along a direction until they meet it. ComputeParallelProjector chains three
  * steps, applied right to left: the base change, a matrix that zeroes the third coordinate, and
  * the way back. The shorter ProjectPointOntoPlane overloads all end in the three-argument one.
  */
@@ -54,10 +54,10 @@ namespace QUADATO.Harness.MathLib
             // and an arbitrary point of the plane to which the
             // shift is done.
             Vector3 difference = point - plane.Point;
-            // Normalizing makes the dot product below the signed length of the offset along
-            // direction.
+            // Normalizing makes distance below the signed length of the way along direction to
+            // the plane.
             direction.Normalize();
-            float distance = direction.DotProduct(difference);
+            float distance = plane.Normal.DotProduct(difference) / plane.Normal.DotProduct(direction);
             // Example: point (1, 2, 5) and a plane through the origin with normal (0, 0, 1) give
             // offset (1, 2, 5), distance 5, remaining offset (1, 2, 0) and result (1, 2, 0).
             Vector3 finalDifference = difference - distance * direction;

@@ -44,7 +44,8 @@ namespace QUADATO.Harness.MathLib
         }
         public int GetHashCode(Point3 obj)
         {
-            return Math3D.AlignToGrid(obj, Tolerance).GetHashCode();
+            // Equals is tolerant, so points that count as equal may fall into different grid cells: one hash for all
+            return 0;
         }
     }
 }

@@ -143,12 +143,12 @@ namespace QUADATO.Harness.MathLib
         /// </summary>
         /// <param name="coef">Koeficient</param>
         /// <param name="vectorPair">Dvojice vektorů</param>
-        /// <returns>Vektorpair obrácený o 180 stupňů</returns>
+        /// <returns>Vektorpair vynásobený koeficientem</returns>
         public static Vector3Pair operator *(float coef, Vector3Pair vectorPair)
         {
             return new Vector3Pair(
-                -1.0f * vectorPair.Direction,
-                -1.0f * vectorPair.Normal);
+                coef * vectorPair.Direction,
+                coef * vectorPair.Normal);
         }
 
         public static Vector3Pair operator +(Vector3Pair a, Vector3Pair b)

@@ -112,6 +112,7 @@ namespace QUADATO.Harness.MathLib.Tests
 
             var pair = Vector3Pair.Interpolate(Vector3Pair.UnitXZ, Vector3Pair.UnitXY, 0.5f);
             Near(new Point3(0, half, half), pair.Normal.ToPoint3());
+            Near(new Point3(2, 0, 0), (2 * Vector3Pair.UnitXZ).Direction.ToPoint3());
         }
 
         private static PolycylinderControlPoint Control(float x, float y, float bendRadius)
@@ -253,6 +254,7 @@ namespace QUADATO.Harness.MathLib.Tests
             Near(new Point3(1, 2, 1), ParallelProjection.ProjectPointOntoPlane(new Point3(1, 2, 5), new Plane(Point3.UnitZ, new Vector3(0, 0, 2))));
             var projector = ParallelProjection.ComputeParallelProjector(new Point3(0, 0, 1), Vector3.UnitX, Vector3.UnitY, new Vector3(1, 0, 1));
             Near(new Point3(1, 4, 1), projector * new Point3(3, 4, 3));
+            Near(new Point3(1, 4, 1), ParallelProjection.ProjectPointOntoPlane(new Point3(3, 4, 3), new Plane(Point3.UnitZ, Vector3.UnitZ), new Vector3(1, 0, 1)));
         }
     }
 }

@@ -161,6 +161,8 @@ namespace QUADATO.Harness.MathLib.Tests
             var clamped = new Point3(2, -3, 0.5f);
             clamped.NormalizeManhattan();
             Assert.Equal(new Point3(1, -1, 0.5f), clamped);
+            Assert.Equal(new Point3(5, -1, 0), Math3D.GetUpperRightPoint(new Point3List(Point3.Zero, new Point3(5, -1, 0))));
+            Assert.Equal(new Point3(3, 1, 0), Math3D.GetUpperRightPoint(new Point3List(Point3.Zero, new Point3(3, 1, 0), new Point3(1, 2, 0))));
         }
 
         [Fact]
@@ -187,6 +189,8 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.True(1.2f.FloatInRange(1, 2));
             Assert.False(float.PositiveInfinity.IsValid());
             Assert.Equal(0, FloatComparer.Instance.Compare(1f, 1.0000001f));
+            Assert.Single(new HashSet<float>(FloatComparer.Instance) { 1f, 1.0000001f });
+            Assert.Single(new HashSet<Point3>(Point3Comparer.Instance) { new Point3(1.2e-5f, 0, 0), new Point3(1.3e-5f, 0, 0) });
             Assert.Equal(Point3Comparer.Instance.GetHashCode(new Point3(1, 1, 1)), Point3Comparer.Instance.GetHashCode(new Point3(1.000001f, 1, 1)));
             Assert.True(Point3Comparer.Instance.Equals(new Point3(1, 1, 1), new Point3(1.00001f, 1, 1)));
 

@@ -32,7 +32,8 @@ namespace QUADATO.Harness.MathLib.Utils
 
         public int GetHashCode(float obj)
         {
-            return obj.GetHashCode();
+            // Equals is tolerant, so values that count as equal may differ in every bit: one hash for all
+            return 0;
         }
 
         public int Compare(float x, float y)

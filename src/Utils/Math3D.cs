@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using QUADATO.Harness.MathLib.Extensions;
 using QUADATO.Harness.MathLib.Lists;
 
@@ -494,7 +495,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             if (points.Count == 0) return Point3.Zero;
 
-            Point3 referencePoint  = new Point3(float.MinValue, float.MinValue, float.MinValue);
+            Point3 referencePoint  = new Point3(points.Min(p => p.x), points.Min(p => p.y), points.Min(p => p.z));
             Point3 urPoint = points[0];
             float urDistance = DistanceSquared(urPoint, referencePoint);
 
@@ -503,7 +504,7 @@ namespace QUADATO.Harness.MathLib.Utils
                 if (pointToCheck.x >= urPoint.x && pointToCheck.y >= urPoint.y)
                 {
                     urPoint = pointToCheck;
-                    //distance doesn't need to be measured in this case
+                    urDistance = DistanceSquared(urPoint, referencePoint);
                 }
                 else if (pointToCheck.x > urPoint.x || pointToCheck.y > urPoint.y)
                 {

@@ -373,6 +373,7 @@ namespace QUADATO.Harness.MathLib.Utils
         #endregion
 
         #region Hash sha1 methods
+        [ThreadStatic]
         private static SHA1 __sha1Gen;
         public static byte[] ComputeSHA1(object obj)
         {
