@@ -119,9 +119,9 @@ namespace QUADATO.Harness.MathLib
 
         public object Clone()
         {
-            // The copy is sized from the actual list length, and the points are Point3 values, so
-            // the new lists share no state with this object.
-            var cloned = new NurbsCurveParameters(PolynomialDegree, ControlPoints.Count);
+            // The copy is sized from ControlPointCount, so it is consistent whenever this object is,
+            // and the points are Point3 values, so the new lists share no state with this object.
+            var cloned = new NurbsCurveParameters(PolynomialDegree, ControlPointCount);
             if (Consistent)
             {
                 cloned._controlPoints.AddRange(_controlPoints);

@@ -181,15 +181,18 @@ namespace QUADATO.Harness.MathLib
 
         public void ComputeArc(NurbsEllipticArcType type, float angularSpan, float startingAngle)
         {
-            // The Undefined type leaves the parameters unchanged.
+            // The Undefined type leaves the parameters unchanged; a span that the type cannot take
+            // throws.
             switch (type)
             {
                 case NurbsEllipticArcType.Simple:
-                    ComputeSimpleCircularArc(angularSpan);
+                    if (!ComputeSimpleCircularArc(angularSpan))
+                        throw new ArgumentOutOfRangeException(nameof(angularSpan));
                     break;
 
                 case NurbsEllipticArcType.Composed:
-                    ComputeComposedCircularArc(angularSpan);
+                    if (!ComputeComposedCircularArc(angularSpan))
+                        throw new ArgumentOutOfRangeException(nameof(angularSpan));
                     break;
             }
         }

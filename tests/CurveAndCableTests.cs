@@ -41,6 +41,12 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal(3, joined.ControlPointCount);
             Assert.Equal(new[] { 0, 0, 0.5f, 1, 1 }, joined.Knots);
             Assert.Equal(new float[] { 0, 0, 1, 1 }, line.Knots);
+
+            var fresh = new NurbsCurveParameters(1, 2);
+            fresh.SetBoundaryKnots();
+            Assert.Equal(fresh.Knots, ((NurbsCurveParameters)fresh.Clone()).Knots);
+            var simple = new NurbsEllipticArc(Point3.Zero, Vector3.UnitX, Vector3.UnitY, HalfPi, 0, NurbsEllipticArcType.Simple);
+            Assert.Throws<ArgumentOutOfRangeException>(() => simple.ComputeArc(NurbsEllipticArcType.Simple, 3, 0));
         }
 
         [Fact]
@@ -60,6 +66,9 @@ namespace QUADATO.Harness.MathLib.Tests
             hoops.NormalizeKnotInterval();
             Assert.Equal(0.5f, hoops.StartParametrization);
             Assert.True(hoops.IsValid());
+            var swapped = NurbsCurveHoops.AssureValid(1, points.Take(2), new float[] { 1, 1 }, new float[] { 0, 0, 1, 1 }, 0.75f, 0.25f);
+            Assert.Equal(0.25f, swapped.StartParametrization);
+            Assert.Equal(0.75f, swapped.EndParametrization);
         }
 
         [Fact]
@@ -154,7 +163,7 @@ namespace QUADATO.Harness.MathLib.Tests
             Near(p2, Interpolation.Interpolation.InterpolateCatmullRom(p0, p1, p2, p3, 1, 0.6f));
             Near(new Point3(0.5f, 0, 0), Interpolation.Interpolation.InterpolateCatmullRom(p0, p1, p2, p3, 0.5f));
             Near(new Point3(0.5f, 0, 0), Interpolation.Interpolation.InterpolateHermite(p0, p1, p2, p3, 0.5f, 0));
-            Near(p3, Interpolation.Interpolation.InterpolateBezierCurve(p0, p1, p2.ToVector3(), p3.ToVector3(), 1));
+            Near(p1, Interpolation.Interpolation.InterpolateBezierCurve(p0, p1, p2.ToVector3(), p3.ToVector3(), 1));
             Assert.Equal(new[] { 0, 0, 0, 0.5f, 1, 1, 1 }, Interpolation.Interpolation.ComputeKnots(2, 4));
             Assert.Equal(new[] { 0, 0.25f, 0.75f }, Interpolation.Interpolation.ComputeChebyshevNodes(3).Select(n => (float)Math.Round(n, 5)));
 

@@ -181,7 +181,7 @@ namespace QUADATO.Harness.MathLib.Geometries
             float minKnot = Knots.Min();
             float maxKnot = Knots.Max();
             
-            if (maxKnot == 0 && minKnot == 0)
+            if (maxKnot == minKnot)
             {
                 return;
             }
@@ -239,8 +239,8 @@ namespace QUADATO.Harness.MathLib.Geometries
                     result._start = tmp;
                 }
 
-                result._start = 0;
-                result._end = 1;
+                result._start = System.Math.Max(result._start, 0);
+                result._end = System.Math.Min(result._end, 1);
 
                 if (result.StartParametrization == result.EndParametrization)
                 {

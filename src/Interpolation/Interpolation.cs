@@ -496,7 +496,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
             s3 = -3 * t3 + 3 * t2;
             s4 = t3;
 
-            return P1 * s1 + P2 * s2 + T1 * s3 + T2 * s4;
+            return P1 * s1 + T1 * s2 + T2 * s3 + P2 * s4;
         }
 
         public static Point3 InterpolateKBspline(Point3 P0, Point3 P1, Point3 P2, Point3 P3, float t, float Tension, float Continuity, float Bias)

@@ -167,7 +167,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
         public Point3 Coordinates
         {
             get { return _position; }
-            set { _position = value; }
+            set { Position = value; }
         }
 
         public IPoint3 ComputeRelative(IPoint3 throughPt, float dist)

@@ -38,6 +38,8 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
             var operatingSpace = _points
                 .Select(fp => fp.IsSplitPoint ? fp.SplitInfo.GetBranchPoint(BranchInfo.ID) : fp)
                 .ToArray();
+            if (operatingSpace.Length == 0)
+                return result;
 
             for (var i = 0; i < operatingSpace.Length - 1; ++i)
             {
