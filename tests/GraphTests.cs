@@ -233,18 +233,21 @@ namespace QUADATO.Harness.MathLib.Tests
 
         private class CuEdge : CuGraphEdge<Cu>
         {
-            public CuEdge(Cu from, Cu to) : base(from, to) { }
+            public CuEdge(Cu from, Cu to, double? cost = null) : base(from, to, cost) { }
             protected override CuGraphEdge<Cu> CreateInstance(Cu from, Cu to) => new CuEdge(from, to);
         }
 
         [Fact]
         public void CuGraphNodesAndEdgesClone()
         {
-            var edge = new CuEdge(new Cu(Items["a"], "A"), new Cu(Items["b"], "B")) { Color = Color.Red };
+            var edge = new CuEdge(new Cu(Items["a"], "A") { Color = Color.Blue }, new Cu(Items["b"], "B"), 3) { Color = Color.Red };
             var clone = (CuEdge)edge.Clone();
             Assert.Equal("a-b", clone.NodesIDs);
             Assert.NotSame(edge.From, clone.From);
             Assert.Equal(edge.From, clone.From);
+            Assert.Equal(3, clone.Cost);
+            Assert.Equal(Color.Red, clone.Color);
+            Assert.Equal(Color.Blue, clone.From.Color);
         }
     }
 }

@@ -134,7 +134,7 @@ namespace QUADATO.Harness.MathLib.Graph {
 		/// <summary>
 		/// Edge cost
 		/// </summary>
-		public double? Cost { get { return _cost; } }
+		public double? Cost { get { return _cost; } protected set { _cost = value; } }
 
 		/// <summary>
 		/// Edge cost as text, empty if no cost is set.

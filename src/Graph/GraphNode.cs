@@ -101,7 +101,7 @@ namespace QUADATO.Harness.MathLib.Graph
         {
             unchecked
             {
-                return ((_name != null ? _name.GetHashCode() : 0) * 397) ^ (_id != null ? _id.GetHashCode() : 0);
+                return ((Name != null ? Name.GetHashCode() : 0) * 397) ^ (_id != null ? _id.GetHashCode() : 0);
             }
         }
     }

@@ -27,8 +27,8 @@ namespace QUADATO.Harness.MathLib.Graph
         public override bool Equals(GraphEdge<T, NT> other)
         {
             return other != null && other.From != null && other.To != null
-                                 && ((other.From.Equals(From)) || (other.From.Equals(To)))
-                                 && ((other.To.Equals(From)) || (other.To.Equals(To)));
+                                 && ((other.From.Equals(From) && other.To.Equals(To))
+                                     || (other.From.Equals(To) && other.To.Equals(From)));
         }
     }
 }

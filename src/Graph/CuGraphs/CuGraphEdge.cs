@@ -24,7 +24,10 @@ namespace QUADATO.Harness.MathLib.Graph.CuGraphs
                 from = From.Clone() as T;
             if (To != null)
                 to = To.Clone() as T;
-            return CreateInstance(from, to);
+            var clone = CreateInstance(from, to);
+            clone.Cost = Cost;
+            clone.Color = Color;
+            return clone;
         }
 
         public Color Color { get; set; }

@@ -28,6 +28,7 @@ namespace QUADATO.Harness.MathLib.Graph.CuGraphs
         {
             var newObj = CreateInstance(_obj, _name);
             newObj.ID = _id;
+            newObj.Color = Color;
             return newObj;
         }
 

@@ -51,7 +51,7 @@ namespace QUADATO.Harness.MathLib.Graph.Converters.DOT
 
 		public bool Equals(DotEdge other)
 		{
-			return NodeFrom == other.NodeFrom && NodeTo == other.NodeTo && Description == other.Description;
+			return NodeFrom == other.NodeFrom && NodeTo == other.NodeTo && Description == other.Description && IsOriented == other.IsOriented;
 		}
 
 		public override bool Equals(object obj)

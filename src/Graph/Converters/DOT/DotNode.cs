@@ -12,7 +12,7 @@ namespace QUADATO.Harness.MathLib.Graph.Converters.DOT
 		public Color Color = Color.Empty;
 
 		public DotNode(string name) {
-			Name = "\"" + name + "\"";
+			Name = "\"" + name.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 			Key = Name.ToUpper();
 			DisplayWidth = 3.3f;
 			DisplayHeight = .4f;
