@@ -47,13 +47,13 @@ namespace QUADATO.Harness.MathLib
 
         public override bool Equals(object obj)
         {
-            var p = (Point2)obj;
-            return this == p;
+            return obj is Point2 p && this == p;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equality is tolerant, so equal points may differ in every coordinate bit: one hash for all
+            return 0;
         }
 
         public Point3 ToPoint3()

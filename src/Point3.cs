@@ -218,7 +218,8 @@ namespace QUADATO.Harness.MathLib
         /// <summary>Used internally for hashing algorithms. If two points are equal, their hash codes will be the same.</summary>
         public override int GetHashCode()
         {
-            return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
+            // Equality is tolerant, so equal points may differ in every coordinate bit: one hash for all
+            return 0;
         }
         #endregion
 
@@ -340,12 +341,11 @@ namespace QUADATO.Harness.MathLib
             return new Point3(a.x / Scalar, a.y / Scalar, a.z / Scalar);
         }
 
-        /// <summary>Returns a Point3 that results from dividing the original A by a scalar factor.</summary>
+        /// <summary>Returns a Point3 that results from dividing a scalar factor by each coordinate of A.</summary>
         public static Point3 operator /(float Scalar, Point3 a)
         {
-            // Divides each coordinate by Scalar exactly like the overload above, so 2 / (4, 6, 8)
-            // gives (2, 3, 4).
-            return new Point3(a.x / Scalar, a.y / Scalar, a.z / Scalar);
+            // Divides Scalar by each coordinate, so 24 / (4, 6, 8) gives (6, 4, 3).
+            return new Point3(Scalar / a.x, Scalar / a.y, Scalar / a.z);
         }
 
         /// <summary>Returns a Point3 that results from substracting the A Point by the B Point (this is mostly used to generate a vector between those 2 points).</summary>

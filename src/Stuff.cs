@@ -232,9 +232,8 @@ namespace QUADATO.Harness.MathLib
 
 		{
 
-			// This form also divides each component of right by scalar, so 2 / q gives the same
-			// result as q / 2.
-			return right * (1.0f / scalar);
+			// Scalar times the inverse of right, so 2 / q gives 2 * q⁻¹.
+			return scalar * right.Inverse();
 
 		}
 
@@ -1588,7 +1587,8 @@ namespace QUADATO.Harness.MathLib
 		/// <returns></returns>
 		public override int GetHashCode()
 		{
-			return X.GetHashCode() ^ Y.GetHashCode();
+			// Equality is tolerant, so equal vectors may differ in every component bit: one hash for all
+			return 0;
 		}
 
 		/// <summary>

@@ -16,6 +16,7 @@ namespace QUADATO.Harness.MathLib.Tests
             var p = new Point3(1, 2, 3);
             Assert.Equal(new Point3(2, 4, 6), p + p);
             Assert.Equal(new Point3(0, 1, 2), p - new Vector3(1, 1, 1));
+            Assert.Equal(new Point3(6, 4, 3), 24 / new Point3(4, 6, 8));
             Assert.True(p == new Point3(1 + 5e-7f, 2, 3));
             Assert.False(p == new Point3(1 + 1e-5f, 2, 3));
             Assert.Equal(new Point3(1.5f, 2, -3), Point3.Parse("(1.5, 2, -3)"));
@@ -69,6 +70,7 @@ namespace QUADATO.Harness.MathLib.Tests
             var fromMatrix = Quaternion.FromMatrix(q.ToMatrix());
             Near(q * Vector3.UnitY, fromMatrix * Vector3.UnitY);
             Assert.Equal(1, (q * q.Inverse()).w, 5);
+            Assert.Equal(2, (q * (2 / q)).w, 5);
 
             var quarter = (float)Math.PI / 4;
             Near(new Vector3((float)Math.Cos(quarter), (float)Math.Sin(quarter), 0), Quaternion.Slerp(0.5f, Quaternion.Identity, q) * Vector3.UnitX);

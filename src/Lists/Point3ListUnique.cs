@@ -11,7 +11,7 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public Point3ListUnique() => this._list = new List<Point3>();
 
-		public Point3ListUnique(IEnumerable<Point3> pts) => this._list = new List<Point3>(pts);
+		public Point3ListUnique(IEnumerable<Point3> pts) : this() => this.AddRange(pts);
 
 		public void Add(Point3 pt)
 		{
