@@ -113,6 +113,9 @@ namespace QUADATO.Harness.MathLib.Tests
             number.Stop();
             number.Update(0.5f);
             Assert.Equal(0, number.ResultValue);
+            number.Start(1, 3, 0);
+            number.Update(0.1f);
+            Assert.Equal(3, number.ResultValue);
 
             var turn = new QuaternionAnimator();
             turn.Start(Quaternion.Identity, Quaternion.CreateFromAxisAngle(Vector3.UnitZ, Pi / 2), 1);

@@ -78,6 +78,7 @@ namespace QUADATO.Harness.MathLib.Tests
             Assert.Equal("wood", textured.ChangeAlpha(0.5f).Texture);
             Assert.Equal("wood.png", textured.CreateInverted().Image);
             Assert.True(FlexColor.AreSame(new FlexColor("wood", "wood.png"), new FlexColor("wood", "wood.png"), true));
+            Assert.False(new FlexColor("wood", "wood.png").Equals(new FlexColor("stone", "stone.png")));
         }
 
         [Fact]

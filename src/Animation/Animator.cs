@@ -91,7 +91,7 @@ namespace QUADATO.Harness.MathLib.Animation
 		/// <value>The current amount.</value>
 		public float CurrentAmount
 		{
-			get { return this.timeTemp / this.Duration; }
+			get { return this.Duration > 0 ? this.timeTemp / this.Duration : 1f; }
 		}
 
 		/// <summary>

@@ -342,7 +342,7 @@ namespace QUADATO.Harness.MathLib.Styling
                 var col = (FColor)obj;
                 if (!IsValid() && !col.IsValid())
                     return true;
-                return r.Equals(col.R) && g.Equals(col.G) && b.Equals(col.B) && a.Equals(col.A);
+                return r.Equals(col.R) && g.Equals(col.G) && b.Equals(col.B) && a.Equals(col.A) && Texture == col.Texture;
             }
             return false;
         }

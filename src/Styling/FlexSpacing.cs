@@ -97,7 +97,8 @@ namespace QUADATO.Harness.MathLib.Styling
 
         public override int GetHashCode()
         {
-            return _spacing.GetHashCode();
+            // Equals is tolerant, so equal spacings may differ in every bit: one hash for all
+            return 0;
         }
 
         #endregion
