@@ -9,7 +9,7 @@ using QUADATO.Harness.MathLib.Attributes;
 namespace QUADATO.Harness.MathLib
 {
     [Serializable]
-    [BinSer(1007)]
+    [BinSer(BinSerAttribute.MATRIX3)]
     public struct Matrix3
     {
         public static readonly Matrix3 Zero = new Matrix3(0, 0, 0, 0, 0, 0, 0, 0, 0);

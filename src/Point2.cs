@@ -10,7 +10,7 @@ namespace QUADATO.Harness.MathLib
 {
     [Serializable]
     [SerializedClass("pnt2")]
-    [BinSer(1010)][StructLayout(LayoutKind.Sequential)]
+    [BinSer(BinSerAttribute.POINT2NEW)][StructLayout(LayoutKind.Sequential)]
     public struct Point2 :IOwnSerialize
     {
         public static readonly Point2 Invalid = new Point2(Single.NaN, Single.NaN);

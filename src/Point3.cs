@@ -28,7 +28,7 @@ namespace QUADATO.Harness.MathLib
     [Serializable]
     [SerializedClass("point")]
     [TypeConverter(typeof(Point3Converter))]
-    [BinSer(1002)]
+    [BinSer(BinSerAttribute.POINT3)]
     public struct Point3: Common.Persistence.Serialization.IOwnSerialize, IPoint3, IXYZTriplet, IEquatable<Point3>
     {
         public static readonly Point3 Zero = new Point3(0.0f, 0.0f, 0.0f);

@@ -1317,7 +1317,7 @@ namespace QUADATO.Harness.MathLib
 	/// A 2D vector
 	/// </summary>
 	[Serializable]
-	[BinSer(1010)]
+	[BinSer(BinSerAttribute.VECTOR2)]
 	public struct Vector2 : IOwnSerialize
 	{
 

@@ -12,7 +12,7 @@ using QUADATO.Harness.MathLib.Utils;
 namespace QUADATO.Harness.MathLib
 {
     [Serializable]
-    [BinSer(1000)]
+    [BinSer(BinSerAttribute.VECTOR3)]
     public struct Vector3 : IEquatable<Vector3>
     {
         public static readonly Vector3 Zero = new Vector3(0.0f, 0.0f, 0.0f);

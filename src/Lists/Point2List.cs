@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace QUADATO.Harness.MathLib.Lists
 {
-	[BinSer(1005)]
+	[BinSer(BinSerAttribute.POINT2List)]
 	[Serializable]
 	[SerializedClass("p2l")]
 	public class Point2List : List<Point2>

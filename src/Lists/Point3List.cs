@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace QUADATO.Harness.MathLib.Lists
 {
-	[BinSer(1003)]
+	[BinSer(BinSerAttribute.POINT3List)]
 	[Serializable]
 	[SerializedClass("p3list")]
 	public class Point3List : List<Point3>

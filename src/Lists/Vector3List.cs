@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace QUADATO.Harness.MathLib.Lists
 {
-	[BinSer(1001)]
+	[BinSer(BinSerAttribute.VECTOR3List)]
 	public class Vector3List : List<Vector3>
 	{
 	}
