@@ -122,7 +122,7 @@ namespace QUADATO.Harness.MathLib
         {
             if (!__fromMatrix)
             {
-                if (trans.Scale.IsOnes(1e-05f))
+                if (trans.Scale.IsOnes(Constants.EPSILON))
                 {
                     var newTransform = trans * Matrix4.FromTranslation(_translation) * Matrix4.FromRotation(_rotation);
                     return new Matrix4Transform(newTransform.Translation, newTransform.Rotation, _scale);

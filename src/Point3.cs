@@ -382,9 +382,9 @@ namespace QUADATO.Harness.MathLib
             // Each axis is compared separately. Because the test is tolerant, it is not
             // transitive: a == b and b == c do not guarantee a == c.
             return
-                a.x.EqualsWithEps(b.x, 1e-06f) &&
-                a.y.EqualsWithEps(b.y, 1e-06f) &&
-                a.z.EqualsWithEps(b.z, 1e-06f);
+                a.x.EqualsWithEps(b.x, Constants.EpsilonEquality) &&
+                a.y.EqualsWithEps(b.y, Constants.EpsilonEquality) &&
+                a.z.EqualsWithEps(b.z, Constants.EpsilonEquality);
         }
 
         /// <summary>Returns true of the two Points are different by an amount greater than the epsilon value of 1e-6.</summary>

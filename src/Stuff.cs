@@ -733,7 +733,7 @@ namespace QUADATO.Harness.MathLib
 
 			// if |alpha| < 1.0e-05f, the quaternions are very close
 
-			if (MathUtils.Abs(alpha) < 1.0e-05f)
+			if (MathUtils.Abs(alpha) < Constants.EPSILON)
 			{
 				// merely return the first quaternion of the two,
 				// as they're more or less the same rotation
@@ -1197,7 +1197,7 @@ namespace QUADATO.Harness.MathLib
 			double denom = m1.Determinant;
 			// Parallel rays that are not on the same line have no single closest pair, so Invalid
 			// is returned.
-			if (denom.IsCloseToZero(1e-12))
+			if (denom.IsCloseToZero(Constants.DoubleEpsilon))
 			{
 				// we could not resolve a solution to the equation, so the rays don't intersect
 				return Invalid;
@@ -1481,7 +1481,7 @@ namespace QUADATO.Harness.MathLib
 		/// <summary>
 		/// Indicates whether this vector is changeably close to zero vector (at least one component is zero).
 		/// </summary>
-		public bool IsAnyCloseToZero(float epsilon = 1e-05f)
+		public bool IsAnyCloseToZero(float epsilon = Constants.EPSILON)
 		{
 			// True when either component is within epsilon of zero. For example, (0, 5) returns
 			// true even though its length is 5.
@@ -1491,7 +1491,7 @@ namespace QUADATO.Harness.MathLib
 		/// <summary>
 		/// Indicates whether this vector is changeably close to zero vector (all components are zero).
 		/// </summary>
-		public bool AllCloseToZero(float epsilon = 1e-05f)
+		public bool AllCloseToZero(float epsilon = Constants.EPSILON)
 		{
 			return X.EqualsWithEps(0f, epsilon) && Y.EqualsWithEps(0f, epsilon);
 		}
@@ -1671,7 +1671,7 @@ namespace QUADATO.Harness.MathLib
 		{
 			// Each component is compared with a tolerance of 1e-6, so this equality is not
 			// transitive across chains of nearly equal vectors.
-			return  left.X.EqualsWithEps(right.X, 1e-06f) && left.Y.EqualsWithEps(right.Y, 1e-06f);
+			return  left.X.EqualsWithEps(right.X, Constants.EpsilonEquality) && left.Y.EqualsWithEps(right.Y, Constants.EpsilonEquality);
 		}
 
 		/// <summary>
@@ -1783,7 +1783,7 @@ namespace QUADATO.Harness.MathLib
 			float length = (float)System.Math.Sqrt(magnitudeSquared);
 			// A vector of length 1e-5 or less is left as it is, to avoid a huge scale factor, and
 			// its small length is still returned.
-			if (length > 1e-05f)
+			if (length > Constants.EPSILON)
 			{
 				float scale = 1.0f / length;
 				_x *= scale;
@@ -1803,7 +1803,7 @@ namespace QUADATO.Harness.MathLib
 		{
 			// Example: (3,4) asked for length 10 gets scale 2 and becomes (6,8). A near-zero
 			// vector keeps scale 1 and is returned unchanged.
-			float scale = (Length > 1e-05f) ? length / Length : 1f;
+			float scale = (Length > Constants.EPSILON) ? length / Length : 1f;
 			return new Vector2(X * scale, Y * scale);
 		}
 

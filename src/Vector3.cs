@@ -82,7 +82,7 @@ namespace QUADATO.Harness.MathLib
             return this == Zero;
         }
 
-        public bool AllCloseToZero(float epsilon = 1e-05f)
+        public bool AllCloseToZero(float epsilon = Constants.EPSILON)
         {
             return x.IsCloseToZero(epsilon) && y.IsCloseToZero(epsilon) && z.IsCloseToZero(epsilon);
         }
@@ -98,7 +98,7 @@ namespace QUADATO.Harness.MathLib
         public void Normalize()
         {
             float length = Length;
-            if (length > 1e-05f)
+            if (length > Constants.EPSILON)
             {
                 x /= length;
                 y /= length;
@@ -183,7 +183,7 @@ namespace QUADATO.Harness.MathLib
             Vector3 nb = b.ToNormalized();
             float angle = (float)Math.Acos(MathUtils.Clamp(na.DotProduct(nb), -1f, 1f));
             float sin = (float)Math.Sin(angle);
-            if (sin < 1e-05f)
+            if (sin < Constants.EPSILON)
                 return a + t * (b - a);
             Vector3 dir = ((float)Math.Sin((1 - t) * angle) / sin) * na + ((float)Math.Sin(t * angle) / sin) * nb;
             return (lenA + t * (lenB - lenA)) * dir;
@@ -257,7 +257,7 @@ namespace QUADATO.Harness.MathLib
 
         public static bool operator ==(Vector3 a, Vector3 b)
         {
-            return a.x.EqualsWithEps(b.x, 1e-06f) && a.y.EqualsWithEps(b.y, 1e-06f) && a.z.EqualsWithEps(b.z, 1e-06f);
+            return a.x.EqualsWithEps(b.x, Constants.EpsilonEquality) && a.y.EqualsWithEps(b.y, Constants.EpsilonEquality) && a.z.EqualsWithEps(b.z, Constants.EpsilonEquality);
         }
 
         public static bool operator !=(Vector3 a, Vector3 b)

@@ -38,7 +38,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <returns>TRUE if the objects are equals</returns>
 		public static bool EqualsWithEps(this float num, float other)
 		{
-			return EqualsWithEps(num, other, 1e-6f);
+			return EqualsWithEps(num, other, Constants.EpsilonEquality);
 		}
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <returns>TRUE if the objects are equals</returns>
 		public static bool EqualsWithEps(this double num, double other)
 		{
-			return EqualsWithEps(num, other, 1e-12);
+			return EqualsWithEps(num, other, Constants.DoubleEpsilon);
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <returns>TRUE if a <= b</returns>
 		public static bool FloatLessOrEqual(this float a, float b)
 		{
-			return (a < b || EqualsWithEps(a, b, 1e-5f));
+			return (a < b || EqualsWithEps(a, b, Constants.EPSILON));
 		}
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <returns>TRUE if a >= b</returns>
 		public static bool FloatGreatOrEqual(this float a, float b)
 		{
-			return (a > b || EqualsWithEps(a, b, 1e-5f));
+			return (a > b || EqualsWithEps(a, b, Constants.EPSILON));
 		}
 
 		public static bool FloatGreatWithEps(this float a, float b, float eps)
@@ -187,7 +187,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <returns>TRUE if a >= b</returns>
 		public static bool DoubleGreatOrEqual(this double a, double b)
 		{
-			return (a > b || EqualsWithEps(a, b, 1e-12));
+			return (a > b || EqualsWithEps(a, b, Constants.DoubleEpsilon));
 		}
 
 		public static bool DoubleGreatWithEps(this double a, double b, double eps)
@@ -201,7 +201,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 
 		public static bool DoubleLessOrEqual(this double a, double b)
 		{
-			return (a < b || EqualsWithEps(a, b, 1e-12));
+			return (a < b || EqualsWithEps(a, b, Constants.DoubleEpsilon));
 		}
 
 		/// <summary>
@@ -222,7 +222,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 		/// <param name="a">this</param>
 		/// <param name="eps">epsilon (default:1e-5f)</param>
 		/// <returns>TRUE if close</returns>
-		public static bool IsCloseToZero(this float a, float eps = 1e-5f)
+		public static bool IsCloseToZero(this float a, float eps = Constants.EPSILON)
 		{
 			return EqualsWithEps(a, 0f, eps);
 		}
