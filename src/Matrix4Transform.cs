@@ -12,7 +12,7 @@ namespace QUADATO.Harness.MathLib
 
         private readonly Vector3 _scale;
 
-        private readonly bool __fromMatrix;
+        private readonly bool _fromMatrix;
         private static readonly Matrix4Transform _invalid = new Matrix4Transform(Matrix4.Invalid, Vector3.Invalid, Vector3.Invalid, Vector3.Invalid);
         private static readonly Matrix4Transform _identity = new Matrix4Transform(Matrix4.Identity, Vector3.Zero, Vector3.Zero, new Vector3(1, 1, 1));
 
@@ -22,7 +22,7 @@ namespace QUADATO.Harness.MathLib
             _translation = matrix.Translation;
             _rotation = matrix.Rotation;
             _scale = matrix.Scale;
-            __fromMatrix = true;
+            _fromMatrix = true;
         }
 
         public Matrix4Transform(Vector3 translation, Vector3 rotation, Vector3 scale)
@@ -37,7 +37,7 @@ namespace QUADATO.Harness.MathLib
             _translation = translation;
             _rotation = rotation;
             _scale = scale;
-            __fromMatrix = false;
+            _fromMatrix = false;
         }
 
         public Matrix4 Matrix
@@ -76,7 +76,7 @@ namespace QUADATO.Harness.MathLib
         {
             get
             {
-                return __fromMatrix;
+                return _fromMatrix;
             }
         }
 
@@ -120,7 +120,7 @@ namespace QUADATO.Harness.MathLib
 
         public Matrix4Transform TransformBy(Matrix4 trans)
         {
-            if (!__fromMatrix)
+            if (!_fromMatrix)
             {
                 if (trans.Scale.IsOnes(Constants.EPSILON))
                 {

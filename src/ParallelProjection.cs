@@ -44,8 +44,7 @@ namespace QUADATO.Harness.MathLib
 
         public static Matrix4 ComputeParallelProjector()
         {
-            var projectionMatrix = (Matrix4)new Matrix3(Vector3.UnitX, Vector3.UnitY, Vector3.Zero);
-            return projectionMatrix;
+            return (Matrix4)new Matrix3(Vector3.UnitX, Vector3.UnitY, Vector3.Zero);
         }
 
         public static Point3 ProjectPointOntoPlane(Point3 point, Plane plane, Vector3 direction)

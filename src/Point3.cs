@@ -449,7 +449,7 @@ namespace QUADATO.Harness.MathLib
         public static Point3 FromArray(float[] arr)
         {
             // Same as the double overload, without any narrowing.
-            return new Point3((float)arr[0], (float)arr[1], (float)arr[2]);
+            return new Point3(arr[0], arr[1], arr[2]);
         }
 
         /// <summary>Attempts to deserialize a Point3 by reading three sequential floats from the reader stream.</summary>

@@ -420,22 +420,20 @@ namespace QUADATO.Harness.MathLib
 		/// </summary>
 		public void Normalize()
 		{
-			// Despite its name, sqrt holds the squared length here; the square root is taken only
-			// below.
-			float sqrt = GetMagnitudeSquared();
+			float magnitudeSquared = GetMagnitudeSquared();
 
 			// Returns early when the squared length is already within tolerance of 1, so a
 			// quaternion that is nearly unit is left exactly as it is.
-			if (RealExtension.EqualsWithEps(sqrt, 1))
+			if (RealExtension.EqualsWithEps(magnitudeSquared, 1))
 				return;
 
-			// Example: (0,0,0,2) has squared length 4, so num = 0.5 and the result is (0,0,0,1).
-			float num = 1.0f / (MathUtils.Sqrt(sqrt));
+			// Example: (0,0,0,2) has squared length 4, so scale = 0.5 and the result is (0,0,0,1).
+			float scale = 1.0f / (MathUtils.Sqrt(magnitudeSquared));
 
-			this.x *= num;
-			this.y *= num;
-			this.z *= num;
-			this.w *= num;
+			this.x *= scale;
+			this.y *= scale;
+			this.z *= scale;
+			this.w *= scale;
 		}
 
 		/// <summary>
@@ -456,16 +454,16 @@ namespace QUADATO.Harness.MathLib
 		/// <returns>Inverted quaternion.</returns>
 		public Quaternion Inverse()
 		{
-			float sqrt = GetMagnitudeSquared();
+			float magnitudeSquared = GetMagnitudeSquared();
 
 			// A zero quaternion has no inverse, so that case returns Invalid.
-			if (sqrt > 0.0)
+			if (magnitudeSquared > 0.0)
 			{
-				float invSqrt = 1.0f / sqrt;
+				float invMagnitudeSquared = 1.0f / magnitudeSquared;
 				// Divides the conjugate by the squared length, so this also works for quaternions
 				// that are not unit length. Example: (0,0,0,2) has squared length 4 and inverts to
 				// (0,0,0,0.5), whose product with the original is Identity.
-				return new Quaternion(-x * invSqrt, -y * invSqrt, -z * invSqrt, w * invSqrt);
+				return new Quaternion(-x * invMagnitudeSquared, -y * invMagnitudeSquared, -z * invMagnitudeSquared, w * invMagnitudeSquared);
 			}
 			else
 			{
@@ -923,12 +921,12 @@ namespace QUADATO.Harness.MathLib
 			float halfRoll = roll * 0.5f;
 			float halfPitch = pitch * 0.5f;
 			float halfYaw = yaw * 0.5f;
-			float sinRoll = (float)System.Math.Sin((double)halfRoll);
-			float cosRoll = (float)System.Math.Cos((double)halfRoll);
-			float sinPitch = (float)System.Math.Sin((double)halfPitch);
-			float cosPitch = (float)System.Math.Cos((double)halfPitch);
-			float sinYaw = (float)System.Math.Sin((double)halfYaw);
-			float cosYaw = (float)System.Math.Cos((double)halfYaw);
+			float sinRoll = (float)System.Math.Sin(halfRoll);
+			float cosRoll = (float)System.Math.Cos(halfRoll);
+			float sinPitch = (float)System.Math.Sin(halfPitch);
+			float cosPitch = (float)System.Math.Cos(halfPitch);
+			float sinYaw = (float)System.Math.Sin(halfYaw);
+			float cosYaw = (float)System.Math.Cos(halfYaw);
 			// Combines yaw about Y, pitch about X and roll about Z. With all three angles zero,
 			// every sine is 0 and every cosine is 1, which gives (0,0,0,1).
 			quaternion.x = ((cosYaw * sinPitch) * cosRoll) + ((sinYaw * cosPitch) * sinRoll);
@@ -1156,7 +1154,7 @@ namespace QUADATO.Harness.MathLib
 			// check parallel rays
 			Vector3 cp1 = Direction.CrossProduct(otherRay.Direction);
 			// used to check of both rays are parallel and adjacent 
-			Vector3 v1p1p2 = (Vector3)(otherRay.Origin - Origin);
+			Vector3 v1p1p2 = otherRay.Origin - Origin;
 			// v1p1p2 runs from this origin to the other origin. Its cross product with this
 			// direction is near zero only if the other origin lies on this ray's line.
 			Vector3 cp2 = v1p1p2.CrossProduct(Direction);
@@ -1211,7 +1209,7 @@ namespace QUADATO.Harness.MathLib
 			Point3 intersection = Origin + (float)(m2.Determinant / denom) * Direction;
 
 			// compute the resulting direction vector going from the intersection point to teh other aray
-			Vector3 resDir = (Vector3)(otherRay.Origin + (float)(m3.Determinant / denom) * otherRay.Direction - intersection);
+			Vector3 resDir = otherRay.Origin + (float)(m3.Determinant / denom) * otherRay.Direction - intersection;
 			// distance is the length of the gap between the two closest points, not a distance
 			// along either ray. Example: this ray from (0,0,0) along X and the other from (2,-1,1)
 			// along Y give s = 2 and t = 1, closest points (2,0,0) and (2,0,1), and distance 1.

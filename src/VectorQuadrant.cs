@@ -9,6 +9,6 @@ namespace QUADATO.Harness.MathLib
         PositiveYAxis = 0b_0010,
         NegativeXAxis = 0b_0100,
         NegativeYAxis = 0b_0110,
-        PositiveXAxis = 0b_0111 + 0b_0001
+        PositiveXAxis = 0b_1000
     }
 }

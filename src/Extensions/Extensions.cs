@@ -6,8 +6,7 @@ namespace QUADATO.Harness.MathLib.Extensions
 	{
 		public static Point3 ToPoint3(this Point3D point3D, float factor = 1f)
 		{
-			Point3 p3 = new Point3((float)(point3D.X * factor), (float)(point3D.Y * factor), (float)(point3D.Z * factor));
-			return p3;
+			return new Point3((float)(point3D.X * factor), (float)(point3D.Y * factor), (float)(point3D.Z * factor));
 		}
 	}
 }

@@ -26,19 +26,19 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public float[] ToRealArray()
 		{
-			float[] numArray = new float[2 * this.Count];
+			float[] reals = new float[2 * this.Count];
 			for (int index = 0; index < this.Count; ++index)
 			{
-				numArray[index * 2] = this[index].x;
-				numArray[index * 2 + 1] = this[index].y;
+				reals[index * 2] = this[index].x;
+				reals[index * 2 + 1] = this[index].y;
 			}
-			return numArray;
+			return reals;
 		}
 
 		public Point3List ToPoint3List()
 		{
 			Point3List point3List = new Point3List();
-			foreach (Point2 pt2 in (List<Point2>) this)
+			foreach (Point2 pt2 in this)
 				point3List.Add(new Point3(pt2));
 			return point3List;
 		}
@@ -48,7 +48,7 @@ namespace QUADATO.Harness.MathLib.Lists
 		public Point2List Clone()
 		{
 			Point2List point2List = new Point2List();
-			foreach (Point2 point2 in (List<Point2>) this)
+			foreach (Point2 point2 in this)
 				point2List.Add(point2);
 			return point2List;
 		}

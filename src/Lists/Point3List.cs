@@ -4,7 +4,6 @@ using QUADATO.Harness.MathLib.Extensions;
 using QUADATO.Harness.MathLib.Interpolation;
 using QUADATO.Harness.MathLib.Utils;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -36,20 +35,20 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public float[] ToRealArray()
 		{
-			float[] numArray = new float[3 * this.Count];
+			float[] reals = new float[3 * this.Count];
 			for (int index = 0; index < this.Count; ++index)
 			{
-				numArray[index * 3] = this[index].x;
-				numArray[index * 3 + 1] = this[index].y;
-				numArray[index * 3 + 2] = this[index].z;
+				reals[index * 3] = this[index].x;
+				reals[index * 3 + 1] = this[index].y;
+				reals[index * 3 + 2] = this[index].z;
 			}
-			return numArray;
+			return reals;
 		}
 
 		public Point2List ToPoint2List()
 		{
 			Point2List point2List = new Point2List(this.Count);
-			foreach (Point3 pt3 in (List<Point3>) this)
+			foreach (Point3 pt3 in this)
 				point2List.Add(new Point2(pt3));
 			return point2List;
 		}
@@ -57,7 +56,7 @@ namespace QUADATO.Harness.MathLib.Lists
 		public List<PolycylinderPoint> ToPolycylinderPoints()
 		{
 			List<PolycylinderPoint> polycylinderPointList = new List<PolycylinderPoint>(this.Count);
-			foreach (Point3 pt in (List<Point3>) this)
+			foreach (Point3 pt in this)
 				polycylinderPointList.Add(new PolycylinderPoint(pt));
 			return polycylinderPointList;
 		}
@@ -65,7 +64,7 @@ namespace QUADATO.Harness.MathLib.Lists
 		public Point3List Clone()
 		{
 			Point3List point3List = new Point3List(this.Count);
-			foreach (Point3 point3 in (List<Point3>) this)
+			foreach (Point3 point3 in this)
 				point3List.Add(point3);
 			return point3List;
 		}
@@ -73,17 +72,17 @@ namespace QUADATO.Harness.MathLib.Lists
 		public Point3List ToTransformed(Matrix4 transform)
 		{
 			Point3List point3List = new Point3List(this.Count);
-			foreach (Point3 point3 in (List<Point3>) this)
+			foreach (Point3 point3 in this)
 				point3List.Add(transform * point3);
 			return point3List;
 		}
 
 		public override int GetHashCode()
 		{
-			int num = 0;
-			foreach (Point3 point3 in (List<Point3>) this)
-				num ^= point3.GetHashCode();
-			return num;
+			int hash = 0;
+			foreach (Point3 point3 in this)
+				hash ^= point3.GetHashCode();
+			return hash;
 		}
 
 		public bool AreAllPointsSame()
@@ -100,7 +99,7 @@ namespace QUADATO.Harness.MathLib.Lists
 			return true;
 		}
 
-		public double ComputeLength() => Point3List.ComputeLength(((IEnumerable) this).Cast<IPoint3>());
+		public double ComputeLength() => Point3List.ComputeLength(this.Cast<IPoint3>());
 
 		public Point3 Average()
 		{
@@ -113,9 +112,9 @@ namespace QUADATO.Harness.MathLib.Lists
 				average.Y += this[index].Y;
 				average.Z += this[index].Z;
 			}
-			average.X = (float) ((double) average.X / (double) this.Count);
-			average.Y = (float) ((double) average.Y / (double) this.Count);
-			average.Z = (float) ((double) average.Z / (double) this.Count);
+			average.X = average.X / this.Count;
+			average.Y = average.Y / this.Count;
+			average.Z = average.Z / this.Count;
 			return average;
 		}
 
@@ -147,16 +146,16 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public static double ComputeLength(IEnumerable<IPoint3> pts)
 		{
-			double num = 0.0;
+			double length = 0.0;
 			if (!Enumerable.Any<IPoint3>(pts))
 				return 0.0;
 			Point3 coordinates1 = Enumerable.First<IPoint3>(pts).Coordinates;
-			foreach (Point3 coordinates2 in Enumerable.Select<IPoint3, Point3>(Enumerable.Skip<IPoint3>(pts, 1), (Func<IPoint3, Point3>) (p => p.Coordinates)))
+			foreach (Point3 coordinates2 in Enumerable.Select<IPoint3, Point3>(Enumerable.Skip<IPoint3>(pts, 1), p => p.Coordinates))
 			{
-				num += (double) Math3D.Distance(coordinates1, coordinates2);
+				length += Math3D.Distance(coordinates1, coordinates2);
 				coordinates1 = coordinates2;
 			}
-			return num;
+			return length;
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace QUADATO.Harness.MathLib.Lists
 		{
 			Point3List point3List = new Point3List();
 			foreach (Point3List pt3List in this)
-				point3List.AddRange((IEnumerable<Point3>) pt3List);
+				point3List.AddRange(pt3List);
 			return point3List;
 		}
 
@@ -47,6 +47,6 @@ namespace QUADATO.Harness.MathLib.Lists
 			return point3ListList;
 		}
 
-		public Point3[][] ToPoint3ArrayArray() => this.Select<Point3List, Point3[]>((Func<Point3List, Point3[]>) (a => a.ToArray())).ToArray<Point3[]>();
+		public Point3[][] ToPoint3ArrayArray() => this.Select<Point3List, Point3[]>(a => a.ToArray()).ToArray<Point3[]>();
 	}
 }

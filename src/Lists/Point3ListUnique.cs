@@ -28,8 +28,8 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public List<Point3> GetList() => this._list;
 
-		public IEnumerator<Point3> GetEnumerator() => (IEnumerator<Point3>) this._list.GetEnumerator();
+		public IEnumerator<Point3> GetEnumerator() => this._list.GetEnumerator();
 
-		IEnumerator IEnumerable.GetEnumerator() => (IEnumerator) this._list.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => this._list.GetEnumerator();
 	}
 }

@@ -19,21 +19,21 @@ namespace QUADATO.Harness.MathLib.Lists
 
 		public float[] ToRealArray()
 		{
-			float[] numArray = new float[4 * this.Count];
+			float[] reals = new float[4 * this.Count];
 			for (int index = 0; index < this.Count; ++index)
 			{
-				numArray[index * 4] = this[index].x;
-				numArray[index * 4 + 1] = this[index].y;
-				numArray[index * 4 + 2] = this[index].z;
-				numArray[index * 4 + 3] = this[index].w;
+				reals[index * 4] = this[index].x;
+				reals[index * 4 + 1] = this[index].y;
+				reals[index * 4 + 2] = this[index].z;
+				reals[index * 4 + 3] = this[index].w;
 			}
-			return numArray;
+			return reals;
 		}
 
 		public QuaternionList Clone()
 		{
 			QuaternionList quaternionList = new QuaternionList();
-			foreach (Quaternion quaternion in (List<Quaternion>) this)
+			foreach (Quaternion quaternion in this)
 				quaternionList.Add(quaternion);
 			return quaternionList;
 		}
@@ -41,7 +41,7 @@ namespace QUADATO.Harness.MathLib.Lists
 		public QuaternionList Transform(Matrix4 transform)
 		{
 			QuaternionList quaternionList = new QuaternionList();
-			foreach (Quaternion quaternion in (List<Quaternion>) this)
+			foreach (Quaternion quaternion in this)
 				quaternionList.Add((Quaternion) transform * quaternion);
 			return quaternionList;
 		}
