@@ -69,14 +69,14 @@ namespace QUADATO.Harness.MathLib.Algebra
     {
         public static double[] Solve(double a, double b, double c)
         {
-            if (a.IsCloseToZero(1e-12))
+            if (a.IsCloseToZero(Constants.DoubleEpsilon))
                 return new double[0];
 
             var dis = b * b - 4 * a * c;
 
             if (dis < 0 || !dis.IsValid()) return new double[0];
 
-            if (dis.IsCloseToZero(1e-12))
+            if (dis.IsCloseToZero(Constants.DoubleEpsilon))
                 return new[] {-b / (2 * a)};
 
             var dst = Math.Sqrt(dis);

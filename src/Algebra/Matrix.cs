@@ -33,8 +33,7 @@ namespace QUADATO.Harness.MathLib.Algebra
             {
                 if (index >= 0 && _items != null && index < _items.Length)
                     return _items[index];
-                double nan = double.NaN;
-                return nan;
+                return double.NaN;
             }
             set
             {
@@ -82,14 +81,14 @@ namespace QUADATO.Harness.MathLib.Algebra
                 var sum = 0.0;
                 for (var i = 0; i < _rowCnt; i++)
                 {
-                    var SubmatrixDet = GetSubmatrix<Matrix>(i, 0);
+                    var submatrix = GetSubmatrix<Matrix>(i, 0);
                     if (i % 2 == 0)
                     {
-                        sum = sum + _items[i] * SubmatrixDet.Determinant;
+                        sum = sum + _items[i] * submatrix.Determinant;
                     }
                     else
                     {
-                        sum = sum - _items[i] * SubmatrixDet.Determinant;
+                        sum = sum - _items[i] * submatrix.Determinant;
                     }
                 }
 
@@ -149,17 +148,17 @@ namespace QUADATO.Harness.MathLib.Algebra
 
             for (var j = 0; j < _colCnt; j++)
             {
-                var startIndexNew = j * _rowCnt;
-                var startIndexOld = j * (_rowCnt - 1);
+                var startIndexOld = j * _rowCnt;
+                var startIndexNew = j * (_rowCnt - 1);
 
                 if (idx > 0)
                 {
-                    Array.Copy(_items, startIndexNew, newItems, startIndexOld, idx); //alle vor idx
+                    Array.Copy(_items, startIndexOld, newItems, startIndexNew, idx); //alle vor idx
                 }
 
                 if (remainingItems > 0)
                 {
-                    Array.Copy(_items, startIndexNew + startIdx, newItems, startIndexOld + idx, remainingItems); //alle nach idx
+                    Array.Copy(_items, startIndexOld + startIdx, newItems, startIndexNew + idx, remainingItems); //alle nach idx
                 }
             }
 
@@ -226,7 +225,7 @@ namespace QUADATO.Harness.MathLib.Algebra
         public Matrix Inverted()
         {
             var det = Determinant;
-            if (det.IsCloseToZero(1e-12))
+            if (det.IsCloseToZero(Constants.DoubleEpsilon))
                 return null;
             var transMat = Adjoint();
             transMat.Multiply(1.0 / det);
