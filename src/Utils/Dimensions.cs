@@ -37,7 +37,7 @@ namespace QUADATO.Harness.MathLib.Utils
         public static void ComputeDimensionCoordinates(Point3 point1, Point3 point2, Point3 textPosition, DimOrientation orient, ref Point3 cross, ref TxtHLocation hLocation, ref TxtVLocation vLocation, ref float textRotation, Vector3 scale, out float dis1, out float dis2, out float angle)
         {
             float textPadding = DIM_TEXT_PADDING * scale.X;
-            angle = 1.5707964f;
+            angle = Constants.HALF_PI;
             dis1 = dis2 = 0;
             textRotation = 0f;
             switch (orient)
@@ -54,25 +54,25 @@ namespace QUADATO.Harness.MathLib.Utils
                         Point3 dim = textPosition - cross;
                         Vector3 dimVector = dim.ToVector3();
                         dis1 = dis2 = dimVector.Length - textPadding;
-                        if (MathUtils.Abs(angle) < 0.001f || MathUtils.Abs(angle - 6.2831855f) < 0.001f)
+                        if (MathUtils.Abs(angle) < 0.001f || MathUtils.Abs(angle - Constants.TWO_PI) < 0.001f)
                         {
-                            textRotation = 4.71238898038469f;
+                            textRotation = Constants.THREE_HALVES_PI;
                             hLocation = TxtHLocation.Center;
                             vLocation = TxtVLocation.Bottom;
                         }
-                        else if (MathUtils.Abs(angle - 1.5707964f) < 0.001f)
+                        else if (MathUtils.Abs(angle - Constants.HALF_PI) < 0.001f)
                         {
                             textRotation = 0;
                             hLocation = TxtHLocation.Center;
                             vLocation = TxtVLocation.Bottom;
                         }
-                        else if (MathUtils.Abs(angle - 3.1415927f) < 0.001f)
+                        else if (MathUtils.Abs(angle - Constants.PI) < 0.001f)
                         {
-                            textRotation = 1.5707964f;
+                            textRotation = Constants.HALF_PI;
                             hLocation = TxtHLocation.Center;
                             vLocation = TxtVLocation.Bottom;
                         }
-                        else if (MathUtils.Abs(angle - 4.712389f) < 0.001f)
+                        else if (MathUtils.Abs(angle - Constants.THREE_HALVES_PI) < 0.001f)
                         {
                             textRotation = 0;
                             hLocation = TxtHLocation.Center;
@@ -102,7 +102,7 @@ namespace QUADATO.Harness.MathLib.Utils
                 case DimOrientation.Horizontal:
 
                     #region horizontal orientation
-                    angle = 1.5707964f;
+                    angle = Constants.HALF_PI;
                     textRotation = 0;
                     hLocation = TxtHLocation.Center;
                     vLocation = textPosition.Y < point1.Y && textPosition.Y < point2.Y ? TxtVLocation.Top : TxtVLocation.Bottom;
@@ -116,7 +116,7 @@ namespace QUADATO.Harness.MathLib.Utils
 
                     #region vertical orientation
                     angle = 0;
-                    textRotation = 1.5707964f;
+                    textRotation = Constants.HALF_PI;
                     hLocation = TxtHLocation.Center;
                     vLocation = TxtVLocation.Bottom;
                     if (textPosition.X < point1.X || textPosition.X < point2.X)
@@ -189,8 +189,8 @@ namespace QUADATO.Harness.MathLib.Utils
             angle = Math2D.GetAngleFromXAxis(point1A, point2A);
             point1B = Math2D.GetRelativePoint(point1A, DIM_ARROW_LENGTH * scale.X, angle + DIM_ARROW_ANGLE);
             point1C = Math2D.GetRelativePoint(point1A, DIM_ARROW_LENGTH * scale.X, angle - DIM_ARROW_ANGLE);
-            point2B = Math2D.GetRelativePoint(point2A, DIM_ARROW_LENGTH * scale.X, angle + DIM_ARROW_ANGLE + 3.1415927f);
-            point2C = Math2D.GetRelativePoint(point2A, DIM_ARROW_LENGTH * scale.X, angle - DIM_ARROW_ANGLE + 3.1415927f);
+            point2B = Math2D.GetRelativePoint(point2A, DIM_ARROW_LENGTH * scale.X, angle + DIM_ARROW_ANGLE + Constants.PI);
+            point2C = Math2D.GetRelativePoint(point2A, DIM_ARROW_LENGTH * scale.X, angle - DIM_ARROW_ANGLE + Constants.PI);
         }
 
         public static List<Point3> ComputeDimensionLines(Point3 point1, Point3 point2, Point3 textPosition, Point3 cross, Vector3 textSize, DimOrientation orient, float dis1, float dis2, float angle)
