@@ -169,11 +169,11 @@ namespace QUADATO.Harness.MathLib.Utils
             b.Normalize();
             n.Normalize();
 
-            var cosa = Vector3.Cross(a, b).Length / (a.Length * b.Length);
+            var sin = Vector3.Cross(a, b).Length / (a.Length * b.Length);
 
-            var cosb = a.DotProduct(b) / (a.Length * b.Length);
+            var cos = a.DotProduct(b) / (a.Length * b.Length);
 
-            var result = (float)Math.Atan2(cosa, cosb);
+            var result = (float)Math.Atan2(sin, cos);
             if (n.DotProduct(Vector3.Cross(a, b)) < 0)
                 result = -result;
             return result;

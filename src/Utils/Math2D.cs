@@ -106,7 +106,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             // origin1 + t1 * direction1 = origin2 + t2 * direction2, solved for t1 and t2
             double denominator = (double)direction1.X * direction2.Y - (double)direction1.Y * direction2.X;
-            if (DoubleExtension.IsCloseToZero(denominator, 1e-12))
+            if (DoubleExtension.IsCloseToZero(denominator, Constants.DoubleEpsilon))
             {
                 return new double[0];
             }
@@ -140,7 +140,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
             Vector2 centerToCenter = new Vector2(circle1.Center, circle2.Center);
             double distance = centerToCenter.Length;
-            if (DoubleExtension.IsCloseToZero(distance, 1e-12))
+            if (DoubleExtension.IsCloseToZero(distance, Constants.DoubleEpsilon))
             {
                 return new Point2[0];
             }
@@ -281,7 +281,7 @@ namespace QUADATO.Harness.MathLib.Utils
             int iterations = 0;
             float middle = (start + end) / 2f;
             Point2 value = GetNurbsValueInU(middle, n, points, weights, knots);
-            while (Math.Abs(value.x - x) > 1e-05f)
+            while (Math.Abs(value.x - x) > Constants.EPSILON)
             {
                 middle = (start + end) / 2f;
                 value = GetNurbsValueInU(middle, n, points, weights, knots);
@@ -428,7 +428,7 @@ namespace QUADATO.Harness.MathLib.Utils
 
         public static Point2 GetRelativePoint(Point2 Center, Vector2 Vector, float Distance)
         {
-            if (Vector.AllCloseToZero(1e-05f))
+            if (Vector.AllCloseToZero(Constants.EPSILON))
             {
                 return Center;
             }
@@ -616,7 +616,7 @@ namespace QUADATO.Harness.MathLib.Utils
             double y2 = v2.y;
             double length1 = Math.Sqrt(x1 * x1 + y1 * y1);
             double length2 = Math.Sqrt(x2 * x2 + y2 * y2);
-            if (DoubleExtension.IsCloseToZero(length1, 1e-12) || DoubleExtension.IsCloseToZero(length2, 1e-12))
+            if (DoubleExtension.IsCloseToZero(length1, Constants.DoubleEpsilon) || DoubleExtension.IsCloseToZero(length2, Constants.DoubleEpsilon))
             {
                 return 0d;
             }
@@ -1091,8 +1091,7 @@ namespace QUADATO.Harness.MathLib.Utils
         {
 
             int remainingRows = numberOfItems - (columns * rows);
-            Point3 vertex;
-            vertex = new Point3();
+            Point3 vertex = new Point3();
             if (itemIndex < columns * rows)
             {
                 vertex.X = 0.5f * Math.Abs(itemSize) * ((2 * (itemIndex % columns)) - (columns - 1));
@@ -1349,8 +1348,7 @@ namespace QUADATO.Harness.MathLib.Utils
             {
                 if (itemIndex < 0) { return Point3.Invalid; }
 
-                Point3 vertex;
-                vertex = new Point3();
+                Point3 vertex = new Point3();
 
                 int emptyRowsCount = (int)Math.Ceiling(this._remainder / (float)(this._remainder + 1));
                 if (itemIndex < this._collumns * this._rows)

@@ -14,7 +14,7 @@ namespace QUADATO.Harness.MathLib.Utils
             v1.Normalize(); v2.Normalize();
             // cross them to determine the rotation axis
             axis = v1.CrossProduct(v2);
-            if (axis.Length.IsCloseToZero(1e-5f))
+            if (axis.Length.IsCloseToZero(Constants.EPSILON))
             {
                 axis = suggestedAxis;
             }
@@ -39,7 +39,7 @@ namespace QUADATO.Harness.MathLib.Utils
             // transform the vectors into a space in which the axis is Z so we can ToAngle it
             Matrix4 xform = Matrix4.FromRotation(axis, Vector3.UnitZ);
             v1 = xform * v1; v2 = xform * v2;
-            if (v1.DotProduct(v2).EqualsWithEps(-1)) return 3.1415927f;
+            if (v1.DotProduct(v2).EqualsWithEps(-1)) return Constants.PI;
             return AngleUtils.AngleWrapToPi((float)Math2D.GetAngleFrom2VectorsD(v1, v2));
         }
 
@@ -132,13 +132,13 @@ namespace QUADATO.Harness.MathLib.Utils
         }
 
         #region Comparech
-        public static bool VectorEqual(Vector3 a, Vector3 b) => VectorEqual(a, b, 1e-5f);
+        public static bool VectorEqual(Vector3 a, Vector3 b) => VectorEqual(a, b, Constants.EPSILON);
         public static bool VectorEqual(Vector3 a, Vector3 b, float tolerance) =>
             a.X.EqualsWithEps(b.X, tolerance) &&
             a.Y.EqualsWithEps(b.Y, tolerance) &&
             a.Z.EqualsWithEps(b.Z, tolerance);
 
-        public static bool PointEqual(Point3 a, Point3 b) => PointEqual(a, b, 1e-5f);
+        public static bool PointEqual(Point3 a, Point3 b) => PointEqual(a, b, Constants.EPSILON);
         public static bool PointEqual(Point3 a, Point3 b, float tolerance) =>
             a.X.EqualsWithEps(b.X, tolerance) &&
             a.Y.EqualsWithEps(b.Y, tolerance) &&
@@ -202,20 +202,20 @@ namespace QUADATO.Harness.MathLib.Utils
                 return Point3.Invalid;
             }
 
-            Point3 Max = Points[0];
-            float Dist = Math3D.Distance(Base, Max);
+            Point3 Min = Points[0];
+            float Dist = Math3D.Distance(Base, Min);
 
             for (int i = 1, c = Points.Length; i < c; i++)
             {
                 float TestDist = Math3D.Distance(Base, Points[i]);
                 if (TestDist < Dist)
                 {
-                    Max = Points[i];
+                    Min = Points[i];
                     Dist = TestDist;
                 }
             }
 
-            return Max;
+            return Min;
         }
 
         public static float GetPointToLineDistance(Point3 Point, Point3 A, Point3 B)
@@ -224,8 +224,7 @@ namespace QUADATO.Harness.MathLib.Utils
             var AB = new Vector3(A, B);
             AB.Normalize();
 
-            var dist = (AP - AB * AB.DotProduct(AP)).Length;
-            return dist;
+            return (AP - AB * AB.DotProduct(AP)).Length;
         }
 
         public static bool PointOnLine(Point3 A, Point3 B, Point3 C)
@@ -236,7 +235,7 @@ namespace QUADATO.Harness.MathLib.Utils
             Vector3 S = AB - BC;
             Vector3 T = AB + BC;
 
-            return S.Length < 0.00001f || T.Length < 0.00001f || (AB.IsZero() || BC.IsZero());
+            return S.Length < Constants.EPSILON || T.Length < Constants.EPSILON || (AB.IsZero() || BC.IsZero());
         }
 
         /// <summary>
@@ -246,10 +245,10 @@ namespace QUADATO.Harness.MathLib.Utils
         /// <param name="secondEndpoint">The second endpoint of the line segment</param>
         /// <param name="testedPoint">The point that needs to be verified for being on the line segment</param>
         /// <returns>True if the point lies on the line segment. False if not.</returns>
-        public static bool PointOnLineSegment(Point3 firstEndpoint, Point3 secondEndpoint, Point3 testedPoint, float hitTolerance = 1e-5f)
+        public static bool PointOnLineSegment(Point3 firstEndpoint, Point3 secondEndpoint, Point3 testedPoint, float hitTolerance = Constants.EPSILON)
         {
-            Vector3 dirLine = (Vector3)(secondEndpoint - firstEndpoint);
-            Vector3 dirPoint = (Vector3)(testedPoint - firstEndpoint);
+            Vector3 dirLine = secondEndpoint - firstEndpoint;
+            Vector3 dirPoint = testedPoint - firstEndpoint;
             var isPointOnLine = dirLine.CrossProduct(dirPoint).AllCloseToZero() && dirLine.DotProduct(dirPoint) >= 0;
             return isPointOnLine && dirLine.Length + Math.Abs(hitTolerance) >= dirPoint.Length;
         }
@@ -302,7 +301,7 @@ namespace QUADATO.Harness.MathLib.Utils
         /// <param name="pt">Point to check.</param>
         /// <param name="eps">Tolerance of measurement.</param>
         /// <returns>Returns true if the point is close enough to lie on the plane, or false if not.</returns>
-        public static bool IsPointInPlane(Plane pl, Point3 pt, float eps = 1e-5f)
+        public static bool IsPointInPlane(Plane pl, Point3 pt, float eps = Constants.EPSILON)
         {
             float Distance = (pl.A * pt.x + pl.B * pt.y + pl.C * pt.z + pl.D);
             return Distance.EqualsWithEps(0.0f, eps);
@@ -477,7 +476,7 @@ namespace QUADATO.Harness.MathLib.Utils
         /// <returns>True if the vectors are perpendicular, false otherwise.</returns>
         public static bool VectorsPerpendicular(Vector3 v1, Vector3 v2)
         {
-            return v1.ToNormalized().DotProduct(v2.ToNormalized()).IsCloseToZero(1e-05f);
+            return v1.ToNormalized().DotProduct(v2.ToNormalized()).IsCloseToZero(Constants.EPSILON);
         }
 
         public static bool VectorsColinear(Vector3 v1, Vector3 v2)
@@ -562,13 +561,11 @@ namespace QUADATO.Harness.MathLib.Utils
 
             float dist = dX * dnX + dY * dnY + dZ * dnZ;
 
-            Point3 Projection = new Point3(
+            return new Point3(
                 pnX + dX - dnX * dist,
                 pnY + dY - dnY * dist,
                 pnZ + dZ - dnZ * dist
                 );
-
-            return Projection;
         }
 
         public static Point3 ProjectPointToRay(Point3 WorldLoc, Ray clipRay)
@@ -588,13 +585,11 @@ namespace QUADATO.Harness.MathLib.Utils
 
             float dist = tempX * dX + tempY * dY + tempZ * dZ;
 
-            Point3 Projection = new Point3(
+            return new Point3(
                 rayX + dX * dist,
                 rayY + dY * dist,
                 rayZ + dZ * dist
                 );
-
-            return Projection;
         }
 
         /// <summary>
@@ -615,13 +610,11 @@ namespace QUADATO.Harness.MathLib.Utils
 
             float dist = tX * dX + tY * dY + tZ * dZ;
 
-            Vector3 Projection = new Vector3(
+            return new Vector3(
                 tX - dX * dist,
                 tY - dY * dist,
                 tZ - dZ * dist
                 );
-
-            return Projection;
         }
 
         /// <summary>
@@ -638,7 +631,7 @@ namespace QUADATO.Harness.MathLib.Utils
         public static Point3 IntersectRayAndPlane(Ray r, Plane p, bool honorRayOrientation = false)
         {
             float denominator = p.Normal.DotProduct(r.Direction);
-            float numerator = -(p.Normal.DotProduct((Vector3)r.Origin) + p.Constant);
+            float numerator = -(p.Normal.DotProduct(r.Origin) + p.Constant);
             float t = numerator / denominator;
             if (honorRayOrientation && t < 0)
             {
@@ -670,7 +663,7 @@ namespace QUADATO.Harness.MathLib.Utils
             float dr_squared = dX * dX + dY * dY;
             float discriminant = radius_squared * dr_squared - det_squared;
 
-            bool TangentialIntersection = discriminant.IsCloseToZero(1e-5f);
+            bool TangentialIntersection = discriminant.IsCloseToZero(Constants.EPSILON);
             if (!TangentialIntersection)
             {
                 // two possible solutions
@@ -681,7 +674,7 @@ namespace QUADATO.Harness.MathLib.Utils
                 }
             }
 
-            float negativeDetTimesDy = -1.0f * det;
+            float negativeDet = -1.0f * det;
 
             float IntersectionPoint1X;
             float IntersectionPoint2X;
@@ -691,16 +684,15 @@ namespace QUADATO.Harness.MathLib.Utils
             if (!TangentialIntersection)
             {
                 // algorithm continues
-                float nd = discriminant;
-                nd = MathUtils.Sqrt(nd);
+                float nd = MathUtils.Sqrt(discriminant);
 
                 float sgn = (MathUtils.Sgn(dY) >= 0 ? 1 : -1);
                 float absDy = System.Math.Abs(dY);
 
                 IntersectionPoint1X = (det * dY + sgn * dX * nd) / dr_squared; // x1
                 IntersectionPoint2X = (det * dY - sgn * dX * nd) / dr_squared; // x2
-                IntersectionPoint1Y = (negativeDetTimesDy * dX + absDy * nd) / dr_squared; // y1 
-                IntersectionPoint2Y = (negativeDetTimesDy * dX - absDy * nd) / dr_squared; // y2
+                IntersectionPoint1Y = (negativeDet * dX + absDy * nd) / dr_squared; // y1 
+                IntersectionPoint2Y = (negativeDet * dX - absDy * nd) / dr_squared; // y2
 
                 // remove offset
                 IntersectionPoint1X += Center.x;
@@ -714,13 +706,13 @@ namespace QUADATO.Harness.MathLib.Utils
             {
                 // remove offset
                 IntersectionPoint1X = det * dY / dr_squared + Center.x;
-                IntersectionPoint1Y = negativeDetTimesDy * dX / dr_squared + Center.y;
+                IntersectionPoint1Y = negativeDet * dX / dr_squared + Center.y;
                 //scale down
                 return new Point3[] { new Point3(IntersectionPoint1X / 1000, IntersectionPoint1Y / 1000, 0) };
             }
         }
 
-        public static bool IsPointOnRay(Ray r, Point3 p, float eps = 1e-5f, bool honorRayOrientation = false)
+        public static bool IsPointOnRay(Ray r, Point3 p, float eps = Constants.EPSILON, bool honorRayOrientation = false)
         {
             Vector3 pInRayFrame = new Vector3(r.Origin, p);
             if (pInRayFrame.AllCloseToZero())

@@ -139,7 +139,7 @@ namespace QUADATO.Harness.MathLib.Utils
 
         public static float Normalize(float number)
         {
-            return (float)Math.Round(number, (-(1) * (int)(Math.Log(0.00001f, 10))));
+            return (float)Math.Round(number, -(int)Math.Log(Constants.EPSILON, 10));
         }
 
         public static float Tan(float angle)
@@ -302,9 +302,7 @@ namespace QUADATO.Harness.MathLib.Utils
         public static float UnitRandom()
         {
             var n = random.Next(int.MaxValue);
-            float f = ((float)n) / ((float)(int.MaxValue) + 1);
-
-            return f;
+            return n / ((float)int.MaxValue + 1);
         }
 
         /// <summary>
@@ -313,9 +311,7 @@ namespace QUADATO.Harness.MathLib.Utils
         /// <returns></returns>
         public static float SymmetricRandom()
         {
-            var r = (2 * UnitRandom()) - 1;
-
-            return r;
+            return (2 * UnitRandom()) - 1;
         }
         #endregion
 
@@ -335,7 +331,7 @@ namespace QUADATO.Harness.MathLib.Utils
                 return new float[] { };
             }
 
-            var step = (float)(end - start) / (count - 1);
+            var step = (end - start) / (count - 1);
             float[] sequence = new float[count];
             for (int i = 0; i < count; ++i)
             {
@@ -374,15 +370,15 @@ namespace QUADATO.Harness.MathLib.Utils
 
         #region Hash sha1 methods
         [ThreadStatic]
-        private static SHA1 __sha1Gen;
+        private static SHA1 _sha1Gen;
         public static byte[] ComputeSHA1(object obj)
         {
             return ComputeSHA1(ByteSerializer.Serialize(obj));
         }
         public static byte[] ComputeSHA1(byte[] bytes)
         {
-            if (__sha1Gen == null) __sha1Gen = SHA1.Create();
-            return __sha1Gen.ComputeHash(bytes);
+            if (_sha1Gen == null) _sha1Gen = SHA1.Create();
+            return _sha1Gen.ComputeHash(bytes);
         }
         #endregion
 
@@ -400,7 +396,7 @@ namespace QUADATO.Harness.MathLib.Utils
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static float Mod(float dividend, float divisor)
         {
-            return dividend - divisor * (float)Math.Floor((double)(dividend / divisor));
+            return dividend - divisor * (float)Math.Floor(dividend / divisor);
         }
         #endregion mod
 
@@ -412,7 +408,7 @@ namespace QUADATO.Harness.MathLib.Utils
         ///         Returns true if abs(value) is less than the given default tolerance value, false if not 
         public static bool IsZero(float value)
         {
-            return Math.Abs(value) < 1e-06f;
+            return Math.Abs(value) < Constants.EpsilonEquality;
         }
     }
 }
