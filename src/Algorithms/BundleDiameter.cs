@@ -201,7 +201,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
             {
                 if (circle == null) return true;
                 var dist = GetDistSQ(circle.Center, c.Center);
-                var deltaDist = circle.Radius + c.Radius - 0.00001f;
+                var deltaDist = circle.Radius + c.Radius - Constants.EPSILON;
                 if (dist < deltaDist * deltaDist)
                     return false;
             }

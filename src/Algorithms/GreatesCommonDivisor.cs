@@ -31,8 +31,8 @@ namespace QUADATO.Harness.MathLib.Algorithms
 
         public static float GreatestCommonDivisor(float a, float b)
         {
-            var temp = (int) System.Math.Truncate(100000.0);
-            return 0.00001f * GreatestCommonDivisor((int) (MathUtils.Normalize(a) * temp), (int) (MathUtils.Normalize(b) * temp));
+            var scale = 100000;
+            return Constants.EPSILON * GreatestCommonDivisor((int) (MathUtils.Normalize(a) * scale), (int) (MathUtils.Normalize(b) * scale));
         }
     }
 }

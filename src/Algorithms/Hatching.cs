@@ -98,10 +98,10 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				p3 = tmpPt;
 			}
 
-			float newAng = Mod ( hatchAngle + (cross ? 1.5707964f : 0.0f), 3.1415927f );
-			if ( !newAng.IsCloseToZero ( 1e-05f ) )
+			float newAng = Mod ( hatchAngle + (cross ? Constants.HALF_PI : 0.0f), Constants.PI );
+			if ( !newAng.IsCloseToZero ( Constants.EPSILON ) )
 			{
-				float xCut = (p5.Y - p3.Y) * Tan ( 1.5707964f - newAng );
+				float xCut = (p5.Y - p3.Y) * Tan ( Constants.HALF_PI - newAng );
 				float dy = lineDist / Sin ( newAng );
 				Point3 xVect = new Point3 ( xCut, p5.Y - p3.Y, 0.0f );
 
@@ -324,12 +324,12 @@ namespace QUADATO.Harness.MathLib.Algorithms
 
 			// Trim ang
 			ang = AngleUtils.AngleWrapTo2Pi ( ang );
-			if ( ang > 3.1415927f - 1e-05f )
+			if ( ang > Constants.PI - Constants.EPSILON )
 			{
-				ang -= 3.1415927f;
+				ang -= Constants.PI;
 			}
 
-			if ( !ang.IsCloseToZero ( 1e-05f ) )
+			if ( !ang.IsCloseToZero ( Constants.EPSILON ) )
 			{
 				float sin = Sin ( ang );
 				float cos = Cos ( ang );
@@ -343,7 +343,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				{
 					if ( P1.y > p.y )
 					{
-						P1.y = p.y - 1e-05f;
+						P1.y = p.y - Constants.EPSILON;
 					}
 				}
 
@@ -402,10 +402,10 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				{
 					cPoint.x = P1.x + offset + (i * dx);
 					float Xbound = P1.x + offset + ((i + 1) * dx);
-					bool stuck = cPoint.x + 1e-05f <= cPoint.x;
+					bool stuck = cPoint.x + Constants.EPSILON <= cPoint.x;
 
-					bool flag = true;
-					while ( flag )
+					bool retry = true;
+					while ( retry )
 					{
 						xPts.Clear();
 
@@ -413,16 +413,16 @@ namespace QUADATO.Harness.MathLib.Algorithms
 						int leftCnt = getXleft ( ref xPts, LsidePts, SPts[2], SPts[3], radii[2], radii[3], sin, cos, cPoint );
 						GetX1 ( ref xPts, upsidePts, Point3.Invalid, Point3.Invalid, float.NaN, float.NaN, sin, cos, cPoint );
 						GetX1 ( ref xPts, downsidePts, Point3.Invalid, Point3.Invalid, float.NaN, float.NaN, sin, cos, cPoint );
-						cPoint.x += 1e-05f; // Just in case of infinite computation
+						cPoint.x += Constants.EPSILON; // Just in case of infinite computation
 
 						if ( leftCnt >= 0 && rightCnt >= 0 && (xPts.Count % 2) == 0 )
 						{
-							flag = false;
+							retry = false;
 						}
 
 						if ( stuck || cPoint.x >= Xbound )
 						{
-							flag = false;
+							retry = false;
 						}
 					}
 
@@ -459,25 +459,25 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				{
 					vpoint.y = bottomY + (i * dist);
 					float Ybound = bottomY + ((i + 1) * dist);
-					bool stuck = vpoint.y + 1e-05f <= vpoint.y;
+					bool stuck = vpoint.y + Constants.EPSILON <= vpoint.y;
 
-					bool flag = true;
-					while ( flag )
+					bool retry = true;
+					while ( retry )
 					{
 						xPts.Clear();
 
 						int rightCnt = getXright ( ref xPts, RsidePts, SPts[0], SPts[1], radii[0], radii[1], 0.0f, 1.0f, vpoint );
 						int leftCnt = getXleft ( ref xPts, LsidePts, SPts[2], SPts[3], radii[2], radii[3], 0.0f, 1.0f, vpoint );
-						vpoint.y += 1e-05f;
+						vpoint.y += Constants.EPSILON;
 
 						if ( leftCnt >= 0 && rightCnt >= 0 && (xPts.Count % 2) == 0 )
 						{
-							flag = false;
+							retry = false;
 						}
 
 						if ( stuck || vpoint.y >= Ybound )
 						{
-							flag = false;
+							retry = false;
 						}
 					}
 
@@ -526,9 +526,9 @@ namespace QUADATO.Harness.MathLib.Algorithms
 			d2 = P.y - A.y;
 			float d = cos * d2 - sin * d1;
 
-			if ( D.IsCloseToZero ( 1e-05f ) )
+			if ( D.IsCloseToZero ( Constants.EPSILON ) )
 			{
-				if ( d.IsCloseToZero ( 1e-05f ) )
+				if ( d.IsCloseToZero ( Constants.EPSILON ) )
 				{
 					return -1;
 				}
@@ -537,7 +537,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 			}
 
 			float q = d / D;
-			if ( q < -1e-05f || q > (1.0 + 1e-05f) )
+			if ( q < -Constants.EPSILON || q > (1.0 + Constants.EPSILON) )
 			{
 				return 0;
 			}
@@ -554,7 +554,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				 out Point3 T1, out float qt1,
 				 out Point3 T2, out float qt2 )
 		{
-			float k = 0.00001f * 0.00001f;
+			float k = Constants.EPSILON_SQUARED;
 			float D1, D2, d;
 			float phiA, phiB, phi;
 			bool InA1, InA2;
@@ -644,7 +644,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 				return phiA < phi && phi < phiB;
 			}
 
-			return phiA < phi && phi <= 6.2831855f || 0.0f < phi && phi < phiB;
+			return phiA < phi && phi <= Constants.TWO_PI || 0.0f < phi && phi < phiB;
 		}
 
 		#region Calculate Intersection
@@ -900,7 +900,7 @@ namespace QUADATO.Harness.MathLib.Algorithms
 			// Сортировка точек
 			// Вычисление условий обработки точек
 			// the arc runs anticlockwise from a to b the short way, also across the angle 0
-			if ( AngleUtils.AngleWrapTo2Pi ( Math2D.GetAngleFromXAxis ( S, B ) - Math2D.GetAngleFromXAxis ( S, A ) ) < 3.1415927f )
+			if ( AngleUtils.AngleWrapTo2Pi ( Math2D.GetAngleFromXAxis ( S, B ) - Math2D.GetAngleFromXAxis ( S, A ) ) < Constants.PI )
 			{
 				a = A;
 				b = B;
