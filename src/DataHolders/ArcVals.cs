@@ -78,15 +78,15 @@ namespace QUADATO.Harness.MathLib.DataHolders
 		public virtual void TransformBy(Matrix4 m)
 		{
 			Center = m * Center;
-			Radius = Radius * GetScale((Matrix4) m);
+			Radius = Radius * GetScale(m);
 
 			TransformStartEnd(m);
 		}
 
 		protected virtual void TransformStartEnd(Matrix4 m)
 		{
-			_start = TransformArcAngle(_start, (Matrix4) m);
-			_end = TransformArcAngle(_end, (Matrix4) m);
+			_start = TransformArcAngle(_start, m);
+			_end = TransformArcAngle(_end, m);
 		}
 
 		/// <summary>

@@ -534,7 +534,7 @@ namespace QUADATO.Harness.MathLib.Geometries
             if (Math2D.SignedPolygonArea(csX0Z) > 0)
                 crossSection.Reverse();
 
-            var numsides = isFullCircle ? numsidesFull : (int)Math.Ceiling(angleSum / (float)(Math.PI * 2) * numsidesFull - 1E-5f);
+            var numsides = isFullCircle ? numsidesFull : (int)Math.Ceiling(angleSum / (float)(Math.PI * 2) * numsidesFull - Constants.EPSILON);
 
             // Points
             Point3List ptList = new Point3List(numsides * crossSection.Count);
@@ -682,7 +682,7 @@ namespace QUADATO.Harness.MathLib.Geometries
                     outPoints[index].y = (float)((majorRadius + minorRadius * Math.Cos(theta)) * Math.Sin(phi));
                     outPoints[index].z = (float)(minorRadius * Math.Sin(theta));
 
-                    outNormals[index] = (Vector3)(outPoints[index] - cpoint);
+                    outNormals[index] = outPoints[index] - cpoint;
                     outNormals[index].Normalize();
 
                     outTextureCoords[index].u = (float)nSide / nRadSegs;
@@ -714,7 +714,7 @@ namespace QUADATO.Harness.MathLib.Geometries
             if (_points.Count < 3)
                 return false;
 
-            var norm = (_plane.Normal * 1E-5f).ToPoint3();
+            var norm = (_plane.Normal * Constants.EPSILON).ToPoint3();
             Point3List pts = new Point3List(_points.Count * 2);
             List<int> faces = new List<int>();
 
@@ -741,7 +741,7 @@ namespace QUADATO.Harness.MathLib.Geometries
         {
             const float coneFactor = 0.2f;
             if (radius <= 0)
-                radius = 0.00001f;
+                radius = Constants.EPSILON;
 
             float heightMod = 1.0f - (2 * coneFactor);
 
