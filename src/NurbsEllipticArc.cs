@@ -125,7 +125,7 @@ namespace QUADATO.Harness.MathLib
         {
             // A span within 1e-05 of zero, a negative span or one above the limit returns false
             // before anything is changed.
-            if (angularSpan.IsCloseToZero(1e-05f) || angularSpan <= 0 || angularSpan > 2.0944265766016654)
+            if (angularSpan.IsCloseToZero(Constants.EPSILON) || angularSpan <= 0 || angularSpan > 2.0944265766016654)
             {
                 return false;
             }

@@ -150,10 +150,10 @@ namespace QUADATO.Harness.MathLib.Interpolation
 
             //first & last use one point apart
             var trajectVecFrenet = new Vector3[points.Length];
-            trajectVecFrenet[0] = (Vector3)(points[1] - points[0]);
-            trajectVecFrenet[trajectVecFrenet.Length - 1] = (Vector3)(points[points.Length - 1] - points[points.Length - 2]);
+            trajectVecFrenet[0] = points[1] - points[0];
+            trajectVecFrenet[trajectVecFrenet.Length - 1] = points[points.Length - 1] - points[points.Length - 2];
             for (var i = 1; i < trajectVecFrenet.Length - 1; i++)
-                trajectVecFrenet[i] = (Vector3)(points[i + 1] - points[i - 1]);
+                trajectVecFrenet[i] = points[i + 1] - points[i - 1];
 
             shellPoints = new List<Point3>(faceCount * points.Length);
             shellFaces = new List<int>((faceCount - 1) * points.Length * 5);
@@ -205,11 +205,11 @@ namespace QUADATO.Harness.MathLib.Interpolation
             var v12Length = v12.Length;
             float lengthFactorP0;
             float lengthFactorP2;
-            if ((angleRadians - MathUtils.PI).IsCloseToZero(1e-5f))
+            if ((angleRadians - MathUtils.PI).IsCloseToZero(Constants.EPSILON))
             {
                 roundedCornersSegmentParameters.PointsAreInLine = true;
                 roundedCornersSegmentParameters.RealRadius = radius;
-                var minLength = (float)Math.Min(v10Length, v12Length);
+                var minLength = Math.Min(v10Length, v12Length);
                 lengthFactorP0 = GetLengthFactor(v10Length, minLength);
                 lengthFactorP2 = GetLengthFactor(v12Length, minLength);
             }
@@ -223,7 +223,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
                 lengthFactorP2 = GetLengthFactor(t2, roundedCornersSegmentParameters.RealRadius);
             }
 
-            roundedCornersSegmentParameters.RealRadiusIsZero = roundedCornersSegmentParameters.RealRadius.IsCloseToZero(1e-5f);
+            roundedCornersSegmentParameters.RealRadiusIsZero = roundedCornersSegmentParameters.RealRadius.IsCloseToZero(Constants.EPSILON);
             if (roundedCornersSegmentParameters.RealRadiusIsZero)
             {
                 roundedCornersSegmentParameters.RealRadius = 0;
@@ -248,7 +248,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
 
         private static float GetLengthFactor(float orginalLength, float wantedLength)
         {
-            return orginalLength.IsCloseToZero(1e-5f) ? 0 : (wantedLength / orginalLength);
+            return orginalLength.IsCloseToZero(Constants.EPSILON) ? 0 : (wantedLength / orginalLength);
         }
 
         // keeps points length, trim control point distance if required
@@ -266,8 +266,8 @@ namespace QUADATO.Harness.MathLib.Interpolation
         {
             // first part: trimming the end points
             float pcp1Pcp2Length;
-            var tvec0 = new Vector3((Point3)pcp1, (Point3)p0);
-            var tvec1 = new Vector3((Point3)pcp2, (Point3)p3);
+            var tvec0 = new Vector3(pcp1, p0);
+            var tvec1 = new Vector3(pcp2, p3);
             var p0Length = tvec0.Length;
             var p2Length = tvec1.Length;
 
@@ -305,7 +305,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
         {
             TrimPoints_Legacy(ref p0, ref pcp1, ref pcp2, ref p3);
 
-            return InterpolateCatmullRomEnh(p0, pcp1, pcp2, p3, pps, 0.6f);
+            return InterpolateCatmullRomEnh(p0, pcp1, pcp2, p3, pps, InterpolationSegmentLogic.Tau);
         }
 
         public static Point3[] InterpolatePolycylinderSegmentLegacy(PolycylinderPoint p0, PolycylinderControlPoint pcp1, PolycylinderControlPoint pcp2, PolycylinderPoint p3, float breakAng, bool forceMiddlePoint = false)
@@ -325,7 +325,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
                 numberOfPoints = GetPointsPerSegment(logic.PointsOnePiece[0], logic.PointsOnePiece[1],
                     logic.PointsOnePiece[2], logic.PointsOnePiece[3], breakAng);
                 return InterpolateCatmullRomEnh(logic.PointsOnePiece[0], logic.PointsOnePiece[1], logic.PointsOnePiece[2],
-                    logic.PointsOnePiece[3], numberOfPoints, 0.6f);
+                    logic.PointsOnePiece[3], numberOfPoints, InterpolationSegmentLogic.Tau);
             }
 
             var add = false;
@@ -335,7 +335,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
 
             numberOfPoints = GetPointsPerSegment(logic.PointsFirstPart[0], logic.PointsFirstPart[1], logic.PointsFirstPart[2], breakAng);
             if (logic.FirstPartIsCatmull)
-                part1 = InterpolateCatmullRomEnh(logic.PointsFirstPart[0], logic.PointsFirstPart[1], logic.PointsFirstPart[2], logic.PointsFirstPart[3], numberOfPoints, 0.6f);
+                part1 = InterpolateCatmullRomEnh(logic.PointsFirstPart[0], logic.PointsFirstPart[1], logic.PointsFirstPart[2], logic.PointsFirstPart[3], numberOfPoints, InterpolationSegmentLogic.Tau);
             else
             {
                 part1 = InterpolateRounded(logic.PointsFirstPart[1], logic.FirstPartRoundedCornerParameters, numberOfPoints);
@@ -345,7 +345,7 @@ namespace QUADATO.Harness.MathLib.Interpolation
             if (logic.SecondPartIsCatmull)
             {
                 numberOfPoints = GetPointsPerSegment(logic.PointsSecondPart[1], logic.PointsSecondPart[2], logic.PointsSecondPart[3], breakAng);
-                part2 = InterpolateCatmullRomEnh(logic.PointsSecondPart[0], logic.PointsSecondPart[1], logic.PointsSecondPart[2], logic.PointsSecondPart[3], numberOfPoints, 0.6f);
+                part2 = InterpolateCatmullRomEnh(logic.PointsSecondPart[0], logic.PointsSecondPart[1], logic.PointsSecondPart[2], logic.PointsSecondPart[3], numberOfPoints, InterpolationSegmentLogic.Tau);
             }
             else
             {
@@ -544,11 +544,9 @@ namespace QUADATO.Harness.MathLib.Interpolation
         public static Vector3 InterpolateNormalsBarycentric(Vector3 n1, Vector3 n2, Vector3 n3, float a, float b)
         {
             var c = 1.0f - a - b;
-            var interpolated = new Vector3((a * n1.x) + (b * n2.x) + (c * n3.x),
-                                           (a * n1.y) + (b * n2.y) + (c * n3.y),
-                                           (a * n1.z) + (b * n2.z) + (c * n3.z));
-
-            return interpolated;
+            return new Vector3((a * n1.x) + (b * n2.x) + (c * n3.x),
+                               (a * n1.y) + (b * n2.y) + (c * n3.y),
+                               (a * n1.z) + (b * n2.z) + (c * n3.z));
         }
 
         public static void TesselateCurvedTriangle(Point3 p1, Point3 p2, Point3 p3, Vector3 n1, Vector3 n2, Vector3 n3, int level, float radius, List<Point3> points, List<int> indices, List<Vector3> normals)
@@ -561,13 +559,13 @@ namespace QUADATO.Harness.MathLib.Interpolation
             for (var n = 1; n <= level; n++)
             {
                 //calculation of points which interpolates the circle
-                var left = new Point3(1 - (float)n / (float)level, 0, (float)n / (float)level);
-                var right = new Point3(1 - (float)n / (float)level, (float)n / (float)level, 0);
+                var left = new Point3(1 - (float)n / level, 0, (float)n / level);
+                var right = new Point3(1 - (float)n / level, (float)n / level, 0);
 
                 //i is the position of point to create in this level
                 for (var i = 0; i <= n; i++)
                 {
-                    var pointOnCircle = InterpolatePoints(right, left, (float)i / (float)n);
+                    var pointOnCircle = InterpolatePoints(right, left, (float)i / n);
                     var normal = InterpolateNormalsBarycentric(n1, n2, n3, (pointOnCircle).x, pointOnCircle.y);
                     normal.Normalize();
 

@@ -29,57 +29,57 @@ namespace QUADATO.Harness.MathLib.Interpolation
       {
         this.PointsOnePiece = new Point3[4]
         {
-          (Point3) p0,
-          (Point3) p1,
-          (Point3) p2,
-          (Point3) p3
+          p0,
+          p1,
+          p2,
+          p3
         };
       }
       else
       {
-        Point3 point3_1 = 0.5f * (p0 + (PolycylinderPoint) p1);
-        Point3 point3_2 = 0.5f * ((PolycylinderPoint) p1 + (PolycylinderPoint) p2);
-        Point3 point3_3 = 0.5f * ((PolycylinderPoint) p2 + p3);
+        Point3 midpoint01 = 0.5f * (p0 + (PolycylinderPoint) p1);
+        Point3 midpoint12 = 0.5f * ((PolycylinderPoint) p1 + (PolycylinderPoint) p2);
+        Point3 midpoint23 = 0.5f * ((PolycylinderPoint) p2 + p3);
         if (this.FirstPartIsCatmull)
         {
           this.PointsFirstPart = new Point3[4]
           {
-            point3_1,
-            (Point3) p1,
-            point3_2,
-            (Point3) p2
+            midpoint01,
+            p1,
+            midpoint12,
+            p2
           };
         }
         else
         {
           this.PointsFirstPart = new Point3[3]
           {
-            point3_1,
-            (Point3) p1,
-            point3_2
+            midpoint01,
+            p1,
+            midpoint12
           };
-          this.FirstPartRoundedCornerParameters = Interpolation.GetRoundedAlgoritmParameters(point3_1, (Point3) p1, point3_2, p1.BendRadius);
+          this.FirstPartRoundedCornerParameters = Interpolation.GetRoundedAlgoritmParameters(midpoint01, p1, midpoint12, p1.BendRadius);
           this.FirstPartRoundedCornerParameters.IsFirstPart = true;
         }
         if (this.SecondPartIsCatmull)
         {
           this.PointsSecondPart = new Point3[4]
           {
-            (Point3) p1,
-            point3_2,
-            (Point3) p2,
-            point3_3
+            p1,
+            midpoint12,
+            p2,
+            midpoint23
           };
         }
         else
         {
           this.PointsSecondPart = new Point3[3]
           {
-            point3_2,
-            (Point3) p2,
-            point3_3
+            midpoint12,
+            p2,
+            midpoint23
           };
-          this.SecondPartRoundedCornerParameters = Interpolation.GetRoundedAlgoritmParameters(point3_2, (Point3) p2, point3_3, p2.BendRadius);
+          this.SecondPartRoundedCornerParameters = Interpolation.GetRoundedAlgoritmParameters(midpoint12, p2, midpoint23, p2.BendRadius);
           this.SecondPartRoundedCornerParameters.IsFirstPart = false;
         }
       }

@@ -125,7 +125,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
 
         public static bool GetFoldUpFromOrientations(Vector3Pair orientationIn, Vector3Pair orientationOut)
         {
-            return orientationIn.Normal.DotProduct(orientationOut.Direction) > 1e-05f;
+            return orientationIn.Normal.DotProduct(orientationOut.Direction) > Constants.EPSILON;
         }
 
         /// <summary>

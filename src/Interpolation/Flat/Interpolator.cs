@@ -66,8 +66,8 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
             // Because the first point is not drawn, it shouldn't have any height, therefore both its points have to be
             // moved slightly sideways not to overlap in the same place.
 
-            FlatPoint fPnt1 = new FlatPoint((FlatPoint)fp), fPnt2 = new FlatPoint((FlatPoint)fp);
-            Point3 delta = (Point3)(fp.OrientationIn.Direction * 1e-05f);
+            FlatPoint fPnt1 = new FlatPoint(fp), fPnt2 = new FlatPoint(fp);
+            Point3 delta = (Point3)(fp.OrientationIn.Direction * Constants.EPSILON);
             fPnt1.Coordinates -= delta;
             fPnt2.Coordinates += delta;
             return new[] { fPnt1, fPnt2 };
@@ -101,14 +101,14 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
         /// <param name="fp">The point to interpolate.</param>
         static FlatPoint[] ComputeBendTrajectory(FlatControlPoint fp)
         {
-            const float eps = 1e-05f;
+            const float eps = Constants.EPSILON;
             Point3 point = fp.Coordinates;
             Vector3Pair orientIn = fp.OrientationIn,
                         orientOut = fp.OrientationOut;
             float flatWidth = fp.Width,
                   flatHeight = fp.Height;
 
-            if (!fp.IsFolded || orientIn.Direction.DirectionEquals(orientOut.Direction, 1e-05f))
+            if (!fp.IsFolded || orientIn.Direction.DirectionEquals(orientOut.Direction, eps))
             {
                 return new[] { new FlatPoint(point, orientIn, flatWidth, flatHeight) };
             }
@@ -116,7 +116,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
             float bendRadius = fp.FoldInfo.BendRad;
             bool upBend = fp.FoldInfo.BendUp;
 
-            if (bendRadius < 1e-05f) bendRadius = 1e-05f;
+            if (bendRadius < eps) bendRadius = eps;
 
             Vector3Pair kVec;
             ComputeKvector(orientIn, orientOut, upBend, out kVec);
@@ -198,7 +198,7 @@ namespace QUADATO.Harness.MathLib.Interpolation.Flat
                                                 : ((PolycylinderPoint)P2 + (vo12in.Direction).ToPoint3());
 
 
-            int segmentationCount = Math.Max(Interpolation.GetPointsPerSegment((Point3)P0, (Point3)P1, (Point3)P2, (Point3)P3, breakAng), //Only path polycylinder points
+            int segmentationCount = Math.Max(Interpolation.GetPointsPerSegment(P0, P1, P2, P3, breakAng), //Only path polycylinder points
                 GetPointsPerHelix(fp1.OrientedPointOut, fp2.OrientedPointIn, breakAng));
 
             Point3[] intPoints = Interpolation.InterpolateCatmullRomTrimmed(P0, P1, P2, P3, segmentationCount);
