@@ -108,7 +108,7 @@ namespace QUADATO.Harness.MathLib.Graph
                 _connectedComponents = new List<Graph<T, NT, ET>>();
                 var visitedNodes = new HashSet<NT>();
                 foreach (var n in GetNodes().EmptyIfNull()) {
-                    if (!visitedNodes.Contains(n as NT)) {
+                    if (!visitedNodes.Contains(n)) {
                         var currCC = NewInstance();
                         DetectConnectedComponent(n, ref currCC);
                         visitedNodes.AddRange(currCC.GetNodes());
@@ -203,8 +203,8 @@ namespace QUADATO.Harness.MathLib.Graph
             if (!_edges.Contains(edge)) {
                 _edges.Add(edge);
             }
-            AddToNodes(edge.From as NT);
-            AddToNodes(edge.To as NT);
+            AddToNodes(edge.From);
+            AddToNodes(edge.To);
 
             AddEdgeToNode(edge, edge.From);
             AddEdgeToNode(edge, edge.To);
@@ -215,7 +215,7 @@ namespace QUADATO.Harness.MathLib.Graph
         /// <param name="edge">Edge the be removed</param>
         /// <param name="removeAloneNodes">If true, removes nodes that become not connected to the rest of the graph</param>
         public void RemoveEdge(ET edge, bool removeAloneNodes = false) {
-            NT n1 = edge.From as NT; NT n2 = edge.To as NT;
+            NT n1 = edge.From; NT n2 = edge.To;
             RemoveEdgeFromNode(edge, n1);
             RemoveEdgeFromNode(edge, n2);
             _edges.Remove(edge);
@@ -412,10 +412,8 @@ namespace QUADATO.Harness.MathLib.Graph
             for (int i = 0; i < visitedNodes.Count; i++) {
                 var currNode = visitedNodes[i];
                 foreach (var edge in graph.GetEdgesFrom(currNode)) {
-                    var e = (edge as GraphEdge<T, NT>);
-
-                    var neighbour = e.GetOposite(currNode);
-                    double newLen = ret[currNode].Second + (e.Cost ?? 0);
+                    var neighbour = edge.GetOposite(currNode);
+                    double newLen = ret[currNode].Second + (edge.Cost ?? 0);
                     if (!visitedNodes.Contains(neighbour) || ret[neighbour].Second > newLen) {
 
                         if (ret.ContainsKey(neighbour)) {

@@ -43,8 +43,8 @@ namespace QUADATO.Harness.MathLib.Graph
         /// <returns></returns>
         public override IEnumerable<IEnumerable<ET>> FindCycles()
         {
-            var johnsons = new CyclesInMultiGraph<ET, NT, T>(this);
-            return johnsons.FindCycles();
+            var cyclesInMultiGraph = new CyclesInMultiGraph<ET, NT, T>(this);
+            return cyclesInMultiGraph.FindCycles();
         }
 
         /// <summary>
