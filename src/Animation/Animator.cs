@@ -8,7 +8,7 @@ namespace QUADATO.Harness.MathLib.Animation
 
 		private float duration;
 
-		private float timeTemp;
+		private float elapsedTime;
 
 		private TValue target;
 
@@ -54,7 +54,7 @@ namespace QUADATO.Harness.MathLib.Animation
 			protected set
 			{
 				this.duration = value;
-				this.timeTemp = 0;
+				this.elapsedTime = 0;
 			}
 		}
 
@@ -75,7 +75,7 @@ namespace QUADATO.Harness.MathLib.Animation
 			protected set
 			{
 				this.target = value;
-				this.timeTemp = 0;
+				this.elapsedTime = 0;
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace QUADATO.Harness.MathLib.Animation
 		/// <value>The current amount.</value>
 		public float CurrentAmount
 		{
-			get { return this.Duration > 0 ? this.timeTemp / this.Duration : 1f; }
+			get { return this.Duration > 0 ? this.elapsedTime / this.Duration : 1f; }
 		}
 
 		/// <summary>
@@ -136,11 +136,11 @@ namespace QUADATO.Harness.MathLib.Animation
 		{
             if (this.IsAnimating)
 			{
-				this.timeTemp += dt;
+				this.elapsedTime += dt;
 				
-				if (this.timeTemp > this.Duration)
+				if (this.elapsedTime > this.Duration)
 				{
-					this.timeTemp = this.Duration;
+					this.elapsedTime = this.Duration;
 					this.IsAnimating = false;
 				}
 				this.ResultValue = this.Interpolate(this.StartValue, this.TargetValue, this.CurrentAmount);

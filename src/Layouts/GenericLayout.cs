@@ -18,7 +18,7 @@ namespace QUADATO.Harness.MathLib.Layouts
 
     protected Point3 LayoutOrigin { get; private set; }
 
-    protected IEnumerable<LayoutItem> LayoutItems => (IEnumerable<LayoutItem>) this._layoutItems;
+    protected IEnumerable<LayoutItem> LayoutItems => this._layoutItems;
 
     public void AddRange(IEnumerable<LayoutItem> items) => this._layoutItems.AddRange(items);
 
@@ -27,7 +27,7 @@ namespace QUADATO.Harness.MathLib.Layouts
     public void ResetLayout()
     {
       this._computed = false;
-      this._layoutItems.ForEach((Action<LayoutItem>) (li => li.Position = Point3.Invalid));
+      this._layoutItems.ForEach(li => li.Position = Point3.Invalid);
     }
 
     public void ComputeLayout()
@@ -40,8 +40,8 @@ namespace QUADATO.Harness.MathLib.Layouts
 
     protected abstract void ComputeLayoutInner();
 
-    public IEnumerator<LayoutItem> GetEnumerator() => (this._computed ? (IEnumerable<LayoutItem>) this._layoutItems : Enumerable.Empty<LayoutItem>()).GetEnumerator();
+    public IEnumerator<LayoutItem> GetEnumerator() => (this._computed ? this._layoutItems : Enumerable.Empty<LayoutItem>()).GetEnumerator();
 
-    IEnumerator IEnumerable.GetEnumerator() => (IEnumerator) this.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
   }
 }

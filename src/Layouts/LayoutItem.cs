@@ -32,10 +32,10 @@ namespace QUADATO.Harness.MathLib.Layouts
 
     public void Normalize()
     {
-      float num1 = this.BoundingBox.Width * 0.5f;
-      float num2 = this.BoundingBox.Height * 0.5f;
-      float num3 = this.BoundingBox.Depth * 0.5f;
-      this.BoundingBox = new Box(new Point3(-num1, -num2, -num3), new Point3(num1, num2, num3));
+      float halfWidth = this.BoundingBox.Width * 0.5f;
+      float halfHeight = this.BoundingBox.Height * 0.5f;
+      float halfDepth = this.BoundingBox.Depth * 0.5f;
+      this.BoundingBox = new Box(new Point3(-halfWidth, -halfHeight, -halfDepth), new Point3(halfWidth, halfHeight, halfDepth));
       this.BoundingSphere = new Sphere(Point3.Zero, this.BoundingSphere.radius);
     }
   }

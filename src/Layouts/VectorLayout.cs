@@ -15,12 +15,12 @@ namespace QUADATO.Harness.MathLib.Layouts
 
     protected override void ComputeLayoutInner()
     {
-      Point3 point3_1 = this.LayoutOrigin;
+      Point3 start = this.LayoutOrigin;
       foreach (LayoutItem layoutItem in this.LayoutItems)
       {
-        Point3 point3_2 = new Point3(0.5f * this._direction.x * this.GetItemWidth(layoutItem), 0.5f * this._direction.y * this.GetItemHeight(layoutItem), 0.5f * this._direction.z * this.GetItemDepth(layoutItem));
-        layoutItem.Position = point3_1 + point3_2;
-        point3_1 = layoutItem.Position + point3_2;
+        Point3 halfSize = new Point3(0.5f * this._direction.x * this.GetItemWidth(layoutItem), 0.5f * this._direction.y * this.GetItemHeight(layoutItem), 0.5f * this._direction.z * this.GetItemDepth(layoutItem));
+        layoutItem.Position = start + halfSize;
+        start = layoutItem.Position + halfSize;
       }
     }
 
