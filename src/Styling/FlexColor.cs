@@ -21,7 +21,7 @@ namespace QUADATO.Harness.MathLib.Styling
     /// </remarks>
     [Serializable]
     [SerializedClass("color")]
-    [BinSer(1008)]
+    [BinSer(BinSerAttribute.COLOR)]
     [Editor(@"QUADATO.Harness.Primitives.Editors.FlexColorUIEdit, QUADATO.Harness.Primitives", typeof(System.Drawing.Design.UITypeEditor))]
     public struct FlexColor : IOwnSerialize
     {
@@ -279,9 +279,7 @@ namespace QUADATO.Harness.MathLib.Styling
             float rdiff1 = Math.Max(rDiff * rDiff, ((rDiff - aDiff) * (rDiff - aDiff)));
             float gdiff1 = Math.Max(gDiff * gDiff, ((gDiff - aDiff) * (gDiff - aDiff)));
             float bdiff1 = Math.Max(bDiff * bDiff, ((bDiff - aDiff) * (bDiff - aDiff)));
-            float difference;
-            difference = (rdiff1 + gdiff1 + bdiff1) / MAX_DIFFERENCE;
-            return (difference);
+            return (rdiff1 + gdiff1 + bdiff1) / MAX_DIFFERENCE;
         }
 
         /// <summary>
@@ -290,8 +288,7 @@ namespace QUADATO.Harness.MathLib.Styling
         /// <returns></returns>
         public FColor CreateInverted()
         {
-            var one = 1f;
-            return new FColor(this) { R = one - R, G = one - G, B = one - B };
+            return new FColor(this) { R = 1f - R, G = 1f - G, B = 1f - B };
         }
 
 

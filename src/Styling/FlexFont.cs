@@ -37,12 +37,12 @@ namespace QUADATO.Harness.MathLib.Styling
 
 		public static FlexFont CorrectIvalidFont(FlexFont flexFont)
 		{
-			FlexFont flexFont1 = new FlexFont(flexFont);
+			FlexFont corrected = new FlexFont(flexFont);
 			if (!flexFont.HasValidFamily())
-				flexFont1 = flexFont = flexFont.ChangeFamilyName(FlexFont.Default.FamilyName);
+				corrected = flexFont = flexFont.ChangeFamilyName(FlexFont.Default.FamilyName);
 			if (!flexFont.HasValidSize())
-				flexFont1 = flexFont.ChangeSize(FlexFont.Default.Size);
-			return flexFont1;
+				corrected = flexFont.ChangeSize(FlexFont.Default.Size);
+			return corrected;
 		}
 
 		public FlexFont(string familyName, float size)
@@ -100,7 +100,7 @@ namespace QUADATO.Harness.MathLib.Styling
 			{
 				return new System.Drawing.Font(this.FamilyName, this.Size, fontStyle);
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				return SystemFonts.DefaultFont;
 			}
@@ -110,7 +110,7 @@ namespace QUADATO.Harness.MathLib.Styling
 
 		public bool HasValidFamily() => !string.IsNullOrEmpty(this.FamilyName);
 
-		public bool HasValidSize() => (double) this.Size > 0.0;
+		public bool HasValidSize() => this.Size > 0.0;
 
 		public FlexFont ChangeBold(bool value)
 		{

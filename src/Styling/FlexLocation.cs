@@ -27,41 +27,41 @@ namespace QUADATO.Harness.MathLib.Styling
 
 		public Point3 GetTextPosition(Point3 left_bottom, Point3 right_top, bool useOffset)
 		{
-			float a = !useOffset ? 0.0f : (right_top.X - left_bottom.X) / 10f;
-			float b = !useOffset ? 0.0f : (right_top.Y - left_bottom.Y) / 10f;
+			float xOffset = !useOffset ? 0.0f : (right_top.X - left_bottom.X) / 10f;
+			float yOffset = !useOffset ? 0.0f : (right_top.Y - left_bottom.Y) / 10f;
 			switch (this.HLocation)
 			{
 				case TxtHLocation.Left:
 					switch (this.VLocation)
 					{
 						case TxtVLocation.Bottom:
-							return new Point3(left_bottom.X + a, left_bottom.Y + b, 0f);
+							return new Point3(left_bottom.X + xOffset, left_bottom.Y + yOffset, 0f);
 						case TxtVLocation.Middle:
-							return new Point3(left_bottom.X + a, (left_bottom.Y + right_top.Y) / 2f, 0f);
+							return new Point3(left_bottom.X + xOffset, (left_bottom.Y + right_top.Y) / 2f, 0f);
 						case TxtVLocation.Top:
-							return new Point3(left_bottom.X + a, right_top.Y - b, 0f);
+							return new Point3(left_bottom.X + xOffset, right_top.Y - yOffset, 0f);
 					}
 					break;
 				case TxtHLocation.Center:
 					switch (this.VLocation)
 					{
 						case TxtVLocation.Bottom:
-							return new Point3((left_bottom.X + right_top.X) / 2f, left_bottom.Y + b, 0f);
+							return new Point3((left_bottom.X + right_top.X) / 2f, left_bottom.Y + yOffset, 0f);
 						case TxtVLocation.Middle:
 							return new Point3((left_bottom.X + right_top.X) / 2f, (left_bottom.Y + right_top.Y) / 2f, 0f);
 						case TxtVLocation.Top:
-							return new Point3((left_bottom.X + right_top.X) / 2f, right_top.Y - b, 0f);
+							return new Point3((left_bottom.X + right_top.X) / 2f, right_top.Y - yOffset, 0f);
 					}
 					break;
 				case TxtHLocation.Right:
 					switch (this.VLocation)
 					{
 						case TxtVLocation.Bottom:
-							return new Point3(right_top.X - a, left_bottom.Y + b, 0f);
+							return new Point3(right_top.X - xOffset, left_bottom.Y + yOffset, 0f);
 						case TxtVLocation.Middle:
-							return new Point3(right_top.X - a, (left_bottom.Y + right_top.Y) / 2f, 0f);
+							return new Point3(right_top.X - xOffset, (left_bottom.Y + right_top.Y) / 2f, 0f);
 						case TxtVLocation.Top:
-							return new Point3(right_top.X - a, right_top.Y - b, 0f);
+							return new Point3(right_top.X - xOffset, right_top.Y - yOffset, 0f);
 					}
 					break;
 			}
