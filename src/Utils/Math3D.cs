@@ -440,7 +440,7 @@ namespace QUADATO.Harness.MathLib.Utils
         /// </returns>
         public static Point3 Get3rdSquarePoint(Point3 pointA, Point3 pointB, Point3 pointC)
         {
-            float argX, argY, argZ, temp;
+            float argX, argY, argZ, lengthSquared;
             float resultX, resultY, resultZ;
 
 
@@ -448,20 +448,20 @@ namespace QUADATO.Harness.MathLib.Utils
             argY = pointA.y - pointB.y;
             argZ = pointA.z - pointB.z;
 
-            temp = argX * argX +
-                   argY * argY +
-                   argZ * argZ;
+            lengthSquared = argX * argX +
+                            argY * argY +
+                            argZ * argZ;
 
-            if (temp != 0.0f)
+            if (lengthSquared != 0.0f)
             {
                 resultX = (argX * argX * pointA.x + argY * argY * pointC.x + argZ * argZ * pointC.x +
-                           argX * argY * (pointA.y - pointC.y) + argX * argZ * (pointA.z - pointC.z)) / temp;
+                           argX * argY * (pointA.y - pointC.y) + argX * argZ * (pointA.z - pointC.z)) / lengthSquared;
 
                 resultY = (argX * argX * pointC.y + argY * argY * pointA.y + argZ * argZ * pointC.y +
-                           argX * argY * (pointA.x - pointC.x) + argY * argZ * (pointA.z - pointC.z)) / temp;
+                           argX * argY * (pointA.x - pointC.x) + argY * argZ * (pointA.z - pointC.z)) / lengthSquared;
 
                 resultZ = (argX * argX * pointC.z + argY * argY * pointC.z + argZ * argZ * pointA.z +
-                           argX * argZ * (pointA.x - pointC.x) + argY * argZ * (pointA.y - pointC.y)) / temp;
+                           argX * argZ * (pointA.x - pointC.x) + argY * argZ * (pointA.y - pointC.y)) / lengthSquared;
 
                 return new Point3(resultX, resultY, resultZ);
             }
